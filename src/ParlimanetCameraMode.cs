@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The int values follow the order declared here, so reordering changes any stored value.
+/// </summary>
+public enum ParlimanetCameraMode
+{
+StickyToAirplane,FollowingAirplane,FollowingAirplaneBomb,Idle,MovingToInitialPosition,FreeMove
+}

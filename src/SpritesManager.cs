@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class SpritesManager : MonoBehaviour {
+	/// <summary>
+	/// Cache keyed by name. A later call with the same key returns the first sprite even if a
+	/// different texture is passed.
+	/// </summary>
+	static Dictionary<string, Sprite> SpritesLU = new Dictionary<string, Sprite>();
+
+	internal static Sprite GetSprite(string v, Texture2D tex)
+	{
+		if (!SpritesLU.ContainsKey(v))
+		{
+			Sprite sprite = new Sprite();
+			// cutting the image pixels, was not giving expected results, so bypassing the cutting by setting the width nad height instead
+			sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.zero);
+			SpritesLU[v] = sprite;
+		}
+		return SpritesLU[v];
+	}
+}
