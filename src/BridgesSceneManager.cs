@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityModules.DB;
-using UnityModules.Dialogs;
 
 public class BridgesSceneManager : GameSceneManager
 {

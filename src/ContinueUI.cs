@@ -16,8 +16,8 @@ public class ContinueUI : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        ContinueText.text = GameManager.SplitIntoLinesIfNeeded(GameManager.Localize(DictionaryManager.Get("continue_next_level")));
-        RewaredContinueText.text = GameManager.SplitIntoLinesIfNeeded(GameManager.Localize(DictionaryManager.Get("continue_next_level_rewarded")));
+        ContinueText.text = GameManager.SplitIntoLinesIfNeeded(GameManager.Localize(DictionaryManager.Get("continue_next_level")), 30);
+        RewaredContinueText.text = GameManager.SplitIntoLinesIfNeeded(GameManager.Localize(DictionaryManager.Get("continue_next_level_rewarded")), 30);
     }
 
     public static bool IsRewardedAdReady()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityModules.Core;
-using UnityModules.Core.Events;
 using UnityModules.Commerce;
 
 public class FailedCoupStoreManager
@@ -54,7 +53,7 @@ public class FailedCoupStoreManager
     public static void InitLevelUp()
     {
         Points = new VirtualCurrency("points");
-		Points.Inventory.OnBalanceChanged += new BalanceChanged(PointsBalanceChanged);
+		Points.Inventory.OnBalanceChanged += new Events.BalanceChanged(PointsBalanceChanged);
 
 		AddedPower = new VirtualCurrency("added_power");
 	}

@@ -4,13 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using UnityModules;
-using UnityModules.Core.DataTypes;
 
 using UnityModules.Services;
-using UnityModules.Services.Relational;
 using UnityModules.Network;
 using UnityModules.Commerce;
-using UnityModules.Util;
 
 
 public class GameInitializer : MonoBehaviour

@@ -44,12 +44,3 @@ public class GameItemDefinition
     {
     }
 }
-
-/// <summary>
-/// Percent runs from 0 to 100; steps below 100 are logged as unfinished after 15 seconds.
-/// </summary>
-public class GameLoadingProgressManagerStep
-{
-    public float Percent;
-    public float Weight;
-}

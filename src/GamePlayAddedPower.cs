@@ -127,7 +127,7 @@ public class GamePlayAddedPower : MonoBehaviour
 	void Enable ()
 	{
 		Enabled.SetActive(true);
-		Disabled.SetActive(true);
+		Disabled.SetActive(false);
 
 		if (EnableClip != null && AudioSourcesManager.Instance != null)
 		{

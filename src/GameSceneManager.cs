@@ -4,7 +4,6 @@ using System.Collections;
 
 using System.Collections.Generic;
 
-using GameAnalyticsSDK;
 
 /// <summary>
 /// GameAwake and GameOnDestroy are not Unity messages; a level must call them from its own Awake

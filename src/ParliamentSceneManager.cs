@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityModules.Services;
-using MovementEffects;
-using Dialogs;
 /// <summary>
 /// Scene controller for the parliament level: wires the timer, airplane strikes, hit point counters
 /// and the rewarded ad into the shared game scene flow.
@@ -155,11 +153,13 @@ public class ParliamentSceneManager : GameSceneManager
         HasUsedRewardedAd = true;
         Timer.IncreaseSeconds(30);
         Resume();
-        EmptyDialog.Hide();
+        Dialogs.EmptyDialog.Hide();
     }
 
     void OnTimeEnded()
     {
+        BackButtonPress.OnBackPress -= BackButtonIsPressed;
+
         if (OnGamePlayEnded != null)
         {
             OnGamePlayEnded();

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public enum ParlimanetCameraMode
 {
-StickyToAirplane,FollowingAirplane,FollowingAirplaneBomb,Idle,MovingToInitialPosition,FreeMove
+FollowingAirplaneFirstPosition,FollowingAirplane,FollowingAirplaneBomb,Idle,MovingToInitialPosition,FreeMove
 }

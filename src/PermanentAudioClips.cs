@@ -18,35 +18,35 @@ public class PermanentAudioClips : MonoBehaviour
 
     public void PlayPointChangeClip()
     {
-        AudioSourcesManager.Instance.PlaySound(PointChangeClip, volume: 1);
+        AudioSourcesManager.Instance.PlaySound(PointChangeClip, Volume: 1);
     }
     public void PlayClickClip()
     {
-        AudioSourcesManager.Instance.PlaySound(ClickClip, volume: 0.8f);
+        AudioSourcesManager.Instance.PlaySound(ClickClip, Volume: 0.8f);
     }
     public void PlayWooshClip(float Volume = 0.9f)
     {
-        AudioSourcesManager.Instance.PlaySound(WooshClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(WooshClip, Volume: Volume);
     }
     public void PlayDialogsClip(float Volume = 0.7f)
     {
-        AudioSourcesManager.Instance.PlaySound(DialogsClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(DialogsClip, Volume: Volume);
     }
     public void PlayNotificationClip(float Volume = 0.7f)
     {
-        AudioSourcesManager.Instance.PlaySound(NotificationClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(NotificationClip, Volume: Volume);
     }
     public void PlayDialogsCloseClip(float Volume = 0.7f)
     {
-        AudioSourcesManager.Instance.PlaySound(DialogsCloseClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(DialogsCloseClip, Volume: Volume);
     }
 
     public void PlayBreakingNewsClip(float Volume = 0.7f)
     {
-        AudioSourcesManager.Instance.PlaySound(BreakingNewsClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(BreakingNewsClip, Volume: Volume);
     }
     public void PlayClockTick(float Volume = 0.7f)
     {
-        AudioSourcesManager.Instance.PlaySound(ClockTickClip, volume: Volume);
+        AudioSourcesManager.Instance.PlaySound(ClockTickClip, Volume: Volume);
     }
 }

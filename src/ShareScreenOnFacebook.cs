@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityModules.Network;
 using UnityModules.Services;
-using Dialogs;
 /// <summary>
 /// Shares a screenshot on Facebook, asking the player to sign in first when not logged in.
 /// </summary>
@@ -21,7 +20,7 @@ public class ShareScreenOnFacebook : MonoBehaviour
         }
         else
         {
-            InfoDialog.SetText(DictionaryManager.Get("share_screen_on_facebook_sign_first"))
+            Dialogs.InfoDialog.SetText(DictionaryManager.Get("share_screen_on_facebook_sign_first"))
                 .SetHeader(DictionaryManager.Get("share_screen_on_facebook")).Show();
         }
 	}
@@ -30,7 +29,7 @@ public class ShareScreenOnFacebook : MonoBehaviour
         Debug.Log("OnShareScreenshotFailed message:" + message);
         SocialsManager.OnShareScreenshotSuccess -= OnShareScreenshotSuccess;
         SocialsManager.OnShareScreenshotFailed -= OnShareScreenshotFailed;
-        ConfirmDialog.SetText(DictionaryManager.Get("share_screen_on_facebook_failed"))
+        Dialogs.ConfirmDialog.SetText(DictionaryManager.Get("share_screen_on_facebook_failed"))
             .SetHeader(DictionaryManager.Get("share_screen_on_facebook"))
             .OnAccepted(ShareScreenShotOnFacebook)
             .SetOKButtonText(DictionaryManager.Get("retry"))
@@ -42,7 +41,7 @@ public class ShareScreenOnFacebook : MonoBehaviour
         Debug.Log("OnShareScreenshotSuccess");
         SocialsManager.OnShareScreenshotSuccess -= OnShareScreenshotSuccess;
         SocialsManager.OnShareScreenshotFailed -= OnShareScreenshotFailed;
-        Notification.SetText(DictionaryManager.Get("share_screen_on_facebook_success"))
+        Dialogs.Notification.SetText(DictionaryManager.Get("share_screen_on_facebook_success"))
             .Show();
     }
 }

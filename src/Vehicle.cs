@@ -316,6 +316,9 @@ public class Vehicle : MonoBehaviour
     }
     public void AttachCompass()
     {
+        RelatedCompass = CompassManager.Instance.GetCompass();
+        RelatedCompass.SetDestination(transform);
+        RelatedCompass.PositionSpeed = 0;
     }
     /// <summary>
     /// Activates the object, collider, drive sound and component. WithCompass also decides whether
@@ -488,7 +491,7 @@ public class Vehicle : MonoBehaviour
         {
             if (AudioSourcesManager.Instance && VehiclesManager.Instance.BrakesAudioClip)
             {
-                if (Definition.Style == VehiclesManager.VehicleStyle.MiniCar || Definition.Style == VehiclesManager.VehicleStyle.BigCar)
+                if (Definition.Style == VehiclesManager.VehicleStyle.SmallCar || Definition.Style == VehiclesManager.VehicleStyle.BigCar)
                 {
                     BrakesAudioSource = AudioSourcesManager.Instance.PlaySound(VehiclesManager.Instance.BrakesAudioClip, 0.1f);
                 }
@@ -540,7 +543,7 @@ public class Vehicle : MonoBehaviour
             }
             if (AudioSourcesManager.Instance && VehiclesManager.Instance.RepassGasAudioClip)
             {
-                if (Definition.Style == VehiclesManager.VehicleStyle.MiniCar || Definition.Style == VehiclesManager.VehicleStyle.BigCar)
+                if (Definition.Style == VehiclesManager.VehicleStyle.SmallCar || Definition.Style == VehiclesManager.VehicleStyle.BigCar)
                 {
                     AudioSourcesManager.Instance.PlaySound(VehiclesManager.Instance.RepassGasAudioClip, 0.4f);
                 }

@@ -173,15 +173,15 @@ namespace UnityModules.Core
         }
         public int GetFastestCompletionTime()
         {
-            return StorageItem.GetInt("time.fastest");
+            return (int)StorageItem.GetFloat("time.fastest");
         }
         public int GetSlowestCompletionTime()
         {
-            return StorageItem.GetInt("time.slowest");
+            return (int)StorageItem.GetFloat("time.slowest");
         }
         public int GetLastCompletionTime()
         {
-            return StorageItem.GetInt("time.last");
+            return (int)StorageItem.GetFloat("time.last");
         }
     }
 }

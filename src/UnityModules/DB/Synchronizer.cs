@@ -1,10 +1,8 @@
 using UnityEngine;
-using Stores.Core;
 using SimpleJSON;
 using System;
 using UnityEngine.Networking;
 using UnityModules.Services;
-using Stores;
 
 
 namespace UnityModules.DB

@@ -1,9 +1,7 @@
 using UnityEngine;
-using Stores.Core;
 using SimpleJSON;
 using UnityEngine.Networking;
 using UnityModules.Services;
-using Stores;
 
 namespace UnityModules.DB
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Facebook.Unity;
 using UnityEngine;
-using Facebook.MiniJSON;
-using Stores;
 
 namespace UnityModules.Services
 {

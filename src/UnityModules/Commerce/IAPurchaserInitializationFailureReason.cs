@@ -1,0 +1,9 @@
+namespace UnityModules.Commerce
+{
+    public enum IAPurchaserInitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown
+    }
+}

@@ -1,0 +1,8 @@
+namespace UnityModules.Core
+{
+    public enum TransactionType
+    {
+        VirtualCurrency,
+        Market
+    }
+}

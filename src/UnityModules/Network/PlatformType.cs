@@ -1,0 +1,7 @@
+namespace UnityModules.Network
+{
+    public enum PlatformType
+    {
+        Facebook
+    }
+}

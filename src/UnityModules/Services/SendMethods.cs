@@ -1,0 +1,7 @@
+namespace UnityModules.Services
+{
+    public enum SendMethods
+    {
+        POST
+    }
+}

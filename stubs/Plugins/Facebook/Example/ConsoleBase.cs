@@ -1,0 +1,42 @@
+// Stand-in for the Facebook SDK for Unity's example scaffolding (not rebuilt here): buttons and text fields without drawing.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity.Example
+{
+	public class ConsoleBase : MonoBehaviour
+	{
+		// Stand-in only: what the next GUI pass will see as pressed or typed, by label.
+		static readonly HashSet<string> pressed = new HashSet<string>();
+		static readonly Dictionary<string, string> typed = new Dictionary<string, string>();
+
+		public static void Press(string label)
+		{
+			pressed.Add(label);
+		}
+
+		public static void EnterText(string label, string text)
+		{
+			typed[label] = text;
+		}
+
+		public string Status { get; set; }
+
+		protected bool Button(string label)
+		{
+			return pressed.Contains(label);
+		}
+
+		protected void LabelAndTextField(string label, ref string text)
+		{
+			string value;
+			if (typed.TryGetValue(label, out value)) text = value;
+		}
+
+		protected static void EndGuiPass()
+		{
+			pressed.Clear();
+			typed.Clear();
+		}
+	}
+}
