@@ -50,6 +50,15 @@ public static class Game
 			object result = m.Invoke(c, args);
 			return objectName + "." + method + (result != null ? " -> " + result : "");
 		}
+		// A button's click: `send OKButton onClick`.
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			if (c.GetType().GetProperty(method)?.GetValue(c) is UnityEngine.Events.UnityEvent e)
+			{
+				e.Invoke();
+				return objectName + "." + method;
+			}
+		}
 		return objectName + " has no method " + method;
 	}
 

@@ -11,6 +11,7 @@ public static partial class Scenes
 {
 	public static void RegisterLayers()
 	{
+		BosphorusLayers();
 	}
 
 	public static void RegisterPrefabs()
@@ -20,12 +21,18 @@ public static partial class Scenes
 			root.name = "UnityModules";
 			root.AddComponent<UnityModulesManager>();
 		}));
+		BosphorusPrefabs();
 	}
 
 	public static void RegisterScenes()
 	{
 		EngineLoop.RegisterScene(Game.FirstScene, Splash);
 		EngineLoop.RegisterScene("main", MainMenu);
+		EngineLoop.RegisterScene("settings", Settings);
+		EngineLoop.RegisterScene("pick_level", PickLevel);
+		EngineLoop.RegisterScene("market", Market);
+		EngineLoop.RegisterScene("Parliament", Parliament);
+		EngineLoop.RegisterScene("Bosphorous", Bosphorous);
 	}
 
 	// UI building blocks.

@@ -1,15 +1,16 @@
-using UnityEngine;
+using System.Diagnostics;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
-public class StartupTests : GameTest
+public class StartupTests
 {
 	[Fact]
 	public void SplashLoadsEveryStepThenMain()
 	{
-		Game.Start(Server.Start());
-		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "main", 30));
+		Session.Boot();
+		Assert.True(Session.ReachedMain);
 		foreach (var step in GameLoadingProgressManager.ProgressSteps) Assert.Equal(100, step.Value.Percent);
-		Assert.StartsWith("Empty", Game.Find("PlayerName").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.StartsWith("Empty", Game.Find("PlayerName").GetComponent<Text>().text);
 	}
 }

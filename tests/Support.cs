@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is one static runtime: tests run one at a time.
@@ -43,32 +44,50 @@ public sealed class Server : IDisposable
 	public void Dispose() { }
 }
 
-/// <summary>A fresh engine, prefs folder and game statics for each test.</summary>
-public abstract class GameTest : IDisposable
+/// <summary>
+/// The game as a player runs it: started once per test run from the first scene against the server
+/// stand-in, with a fresh prefs folder; tests then move between scenes as the game does. (The game
+/// keeps its state in statics that a second start-up would not clear, so it starts only once.)
+/// </summary>
+public static class Session
 {
-	protected readonly string PrefsDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	public static readonly string PrefsDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	public static bool ReachedMain { get; private set; }
 
-	protected GameTest()
+	public static void Boot()
 	{
+		if (ReachedMain) return;
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", PrefsDir);
 		EngineLoop.Reset();
+		Game.Start(Server.Start());
+		ReachedMain = RunUntil(() => SceneManager.GetActiveScene().name == "main", 60);
+		Assert.True(ReachedMain, "start-up did not reach the main scene");
 	}
 
-	/// <summary>Runs frames of the given step until the condition holds or the seconds pass.</summary>
-	protected static bool RunUntil(Func<bool> condition, float seconds, float step = 0.05f)
+	/// <summary>Loads a scene as the game's SceneLoader does and runs until its objects have started.</summary>
+	public static void Load(string scene)
+	{
+		Boot();
+		SceneLoader.Instance.LoadScene(scene);
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == scene, 10), "did not load " + scene);
+		Run(0.2f);
+	}
+
+	/// <summary>Runs frames of the given step until the condition holds or the seconds of game time pass.</summary>
+	public static bool RunUntil(Func<bool> condition, float seconds, float step = 0.05f)
 	{
 		for (float t = 0; t < seconds; t += step)
 		{
 			if (condition()) return true;
 			EngineLoop.Step(step);
-			System.Threading.Thread.Sleep(5);
+			// Server replies arrive in real time.
+			System.Threading.Thread.Sleep(2);
 		}
 		return condition();
 	}
 
-	public virtual void Dispose()
+	public static void Run(float seconds, float step = 0.05f)
 	{
-		EngineLoop.Reset();
-		try { Directory.Delete(PrefsDir, true); } catch { }
+		RunUntil(() => false, seconds, step);
 	}
 }

@@ -11,7 +11,9 @@ namespace GoogleMobileAds.Api
 		bool loaded;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
+#pragma warning disable CS0067 // never raised: loading always succeeds here
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore CS0067
 		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 
