@@ -76,7 +76,6 @@ public static partial class Scenes
 		var manager = new GameObject("GameManager");
 		manager.AddComponent<GameInitializer>();
 		manager.AddComponent<GameManager>();
-		manager.AddComponent<BackButtonPress>();
 		manager.AddComponent<SceneLoader>();
 		manager.AddComponent<AudioSourcesManager>();
 		manager.AddComponent<FilesManager>();

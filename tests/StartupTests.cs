@@ -11,6 +11,36 @@ public class StartupTests
 		Session.Boot();
 		Assert.True(Session.ReachedMain);
 		foreach (var step in GameLoadingProgressManager.ProgressSteps) Assert.Equal(100, step.Value.Percent);
-		Assert.StartsWith("Empty", Game.Find("PlayerName").GetComponent<Text>().text);
+		Assert.True(Player.IdWithCustomId > 0);
+	}
+}
+
+public class StartCommandTests
+{
+	// The start command as README gives it, with no server listening at the address.
+	[Fact]
+	public void WithTheServerDownTheNoInternetNoticeShows()
+	{
+		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		var start = new ProcessStartInfo("dotnet", "\"" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "Host.dll") +
+			"\" --api http://127.0.0.1:" + port + "/api/")
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+		};
+		start.Environment["UNITY_PREFS_DIR"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-start-" + port);
+		using (Process host = Process.Start(start))
+		{
+			host.StandardInput.WriteLine("wait 2");
+			host.StandardInput.WriteLine("look");
+			host.StandardInput.WriteLine("quit");
+			string output = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			Assert.Contains("error = InternetConnection", output);
+			Assert.Contains("scene: splash", output);
+			Assert.Matches("NotificationMessage: .+", output);
+		}
 	}
 }

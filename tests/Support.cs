@@ -23,8 +23,10 @@ public sealed class Server : IDisposable
 		l.Start();
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
+		// The server's build output, beside the tests' in the default layout or under --artifacts-path.
 		string dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/GameServer/bin",
 			new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0/GameServer.dll"));
+		if (!File.Exists(dll)) dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../GameServer/debug/GameServer.dll"));
 		process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port)
 		{
 			RedirectStandardOutput = true, UseShellExecute = false

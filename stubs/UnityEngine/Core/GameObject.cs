@@ -140,11 +140,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// The object itself is always searched; below it, only children that are active themselves (as Unity documents).
 		static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
 			list.AddRange(go.GetComponents<T>());
-			foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
+			foreach (Transform child in go.transform.children)
+				if (includeInactive || child.gameObject.activeSelf) Collect(child.gameObject, includeInactive, list);
 		}
 	}
 }

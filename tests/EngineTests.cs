@@ -1,0 +1,22 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's part as the game relies on it: a scene load, a stored pref and a coroutine timer.
+public class EngineTests
+{
+	[Fact]
+	public void StartUpStoresItsFirstRunAndANotificationHidesAfterItsDuration()
+	{
+		Session.Boot();
+		Assert.Equal("main", SceneManager.GetActiveScene().name);
+		Assert.True(PlayerPrefs.HasKey("had_run"));
+		Assert.Contains("had_run", File.ReadAllText(Path.Combine(Session.PrefsDir, "prefs.json")));
+
+		Dialogs.Notification.SetText("note").SetDuration(2).Show();
+		Session.Run(1.5f);
+		Assert.True(Dialogs.Notification.gameObject.activeSelf);
+		Assert.True(Session.RunUntil(() => !Dialogs.Notification.gameObject.activeSelf, 1));
+	}
+}
