@@ -1,38 +1,12 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityModules.Services
 {
+    /// <summary>
+    /// The global settings come back in the same shape as the game settings.
+    /// </summary>
     [Serializable]
-    public class GetGlobalSettingsResult : result, ISerializationCallbackReceiver
+    public class GetGlobalSettingsResult : GetGameSettingsResult
     {
-        public int UpdateTime;
-        public int UpdateVersion;
-        /// <summary>
-        /// Rebuilt from StringValues after every deserialize, because JsonUtility does not fill
-        /// dictionaries.
-        /// </summary>
-        public Dictionary<string, string> Values;
-        public string[] StringValues;
-
-        public void OnBeforeSerialize()
-        {
-        }
-
-        public void OnAfterDeserialize()
-        {
-            Values = new Dictionary<string, string>();
-
-            if (StringValues != null)
-            {
-                foreach (string s in StringValues)
-                {
-                    // Each entry is a "key:|:value" pair.
-                    string[] split = s.Split(new string[] {":|:"}, StringSplitOptions.None);
-                    Values.Add(split[0], split[1]);
-                }
-            }
-        }
     }
 }
