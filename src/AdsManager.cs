@@ -97,6 +97,8 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	public static void ShowAdmobInterstitialIfPossible () {
+		// The no-ads pack stops interstitials for good.
+		if (RemovedAds ()) return;
 		AdShowCounter++;
 		if (AdShowCounter >= GeneralSettings.InterstitialAdsShowInterval) {
 			// The counter resets even if the interstitial has not loaded, so that turn is lost.

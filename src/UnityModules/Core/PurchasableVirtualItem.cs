@@ -77,6 +77,11 @@ namespace UnityModules.Core
         /// </summary>
         public void Buy()
         {
+            if (!CanBuy())
+            {
+                Debug.LogWarning("Can't buy `" + GetName() + "` yet");
+                return;
+            }
             foreach (ItemPrice price in Prices)
             {
                 if (price.CanConsume())
@@ -86,6 +91,14 @@ namespace UnityModules.Core
                 }
             }
             Debug.LogWarning("Can't buy `" + GetName() + "`, none of its prices can be paid");
+        }
+
+        /// <summary>
+        /// Whether the item may be bought now, whatever its prices.
+        /// </summary>
+        public virtual bool CanBuy()
+        {
+            return true;
         }
 
         /// <summary>

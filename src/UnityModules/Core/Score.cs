@@ -134,8 +134,8 @@ namespace UnityModules.Core
             else
             {
                 // Any type other than MoreIsBetter is treated as lower is better; equal values are
-                // never a new record.
-                return (Temp < Record);
+                // never a new record. The first saved value is a record, as nothing is stored yet.
+                return (!StorageItem.IsPreviouslyStored() || Temp < Record);
             }
         }
 

@@ -16,5 +16,13 @@ namespace UnityModules.Core
         }
 
         public UpgradeVG Previous { get; private set; }
+
+        /// <summary>
+        /// A step is bought only once the previous one is owned.
+        /// </summary>
+        public override bool CanBuy()
+        {
+            return Previous == null || Previous.Inventory.GetBalance() > 0;
+        }
     }
 }
