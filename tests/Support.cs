@@ -64,6 +64,7 @@ public static class Session
 		Game.Start(Server.Start());
 		ReachedMain = RunUntil(() => SceneManager.GetActiveScene().name == "main", 60);
 		Assert.True(ReachedMain, "start-up did not reach the main scene");
+		Run(0.2f);
 	}
 
 	/// <summary>Loads a scene as the game's SceneLoader does and runs until its objects have started.</summary>
