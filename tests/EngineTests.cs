@@ -7,13 +7,16 @@ using Xunit;
 public class EngineTests
 {
 	[Fact]
-	public void StartUpStoresItsFirstRunAndANotificationHidesAfterItsDuration()
+	public void AStoredSettingReachesThePrefsFileAndANotificationHidesAfterItsDuration()
 	{
-		Session.Boot();
+		Session.Load("main");
 		Assert.Equal("main", SceneManager.GetActiveScene().name);
-		Assert.True(PlayerPrefs.HasKey("had_run"));
-		Assert.Contains("had_run", File.ReadAllText(Path.Combine(Session.PrefsDir, "prefs.json")));
+		bool tutorials = GameManager.IsTutorialsEnabled();
+		GameManager.TutorialsEnabledSet(!tutorials);
+		Assert.Contains("\"tutorials\": " + (tutorials ? 0 : 1), File.ReadAllText(Path.Combine(Session.PrefsDir, "prefs.json")));
+		GameManager.TutorialsEnabledSet(tutorials);
 
+		Dialogs.Notification.Hide();
 		Dialogs.Notification.SetText("note").SetDuration(2).Show();
 		Session.Run(1.5f);
 		Assert.True(Dialogs.Notification.gameObject.activeSelf);
