@@ -1,0 +1,270 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using UnityModules;
+using UnityModules.DB;
+using UnityModules.Services;
+using Xunit;
+
+// Cloud save and the server calls: start-up against the server stand-in, a save loaded back on a fresh
+// device, the typed errors, Retry, and the two prefs backends.
+public class SyncTests
+{
+	static T Call<T>(Action<API.ProcessApiCallback<T>> send) where T : result
+	{
+		T reply = null;
+		send(r => reply = r);
+		Assert.True(Session.RunUntil(() => reply != null, 10), "no reply");
+		return reply;
+	}
+
+	static int FreePort()
+	{
+		var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	[Fact]
+	public void StartUpAppliesSettingsLogsInStoresNewsAndFindsNoSave()
+	{
+		Session.Boot();
+		Assert.Equal("V1.0 (local server)", GameSettings.Get("GAME_VERSION_LABEL"));
+		Assert.Equal(Player.IdWithCustomId, Player.Id);
+		Assert.Equal(Player.Id.ToString(), API.PlayerId);
+		Assert.False(string.IsNullOrEmpty(API.PlayerToken));
+		// Only the start-up language's news (tr) is kept, its ids stored.
+		Assert.Equal(new[] { 2 }, new ListStorageItem<int>("news_ids").Get());
+		Assert.Equal(DictionaryManager.Language.tr, BreakingNewsManager.Messages[2].Lang);
+		Assert.StartsWith("Son dakika", BreakingNewsManager.Messages[2].Text);
+		// The first-run load answered "missing": start-up dropped its handlers and retries nothing.
+		Assert.DoesNotContain(Synchronizer.OnLoadError?.GetInvocationList() ?? new Delegate[0], d => d.Target is GameInitializer);
+	}
+
+	[Fact]
+	public void QueuedChangesSavedThenLoadedOnAFreshDeviceComeBack()
+	{
+		Session.Boot();
+		var audio = AudioSourcesManager.Instance;
+		float sound = audio.SoundsVolume, music = audio.MusicVolume;
+		bool notifications = GameManager.IsNotificationsEnabled();
+		var lang = DictionaryManager.CurrentLang;
+		var stars = new IntStorageItem("parliament_level_stars");
+		int stars0 = stars.Get();
+		string fresh = Path.Combine(Path.GetTempPath(), "game-sync-" + Guid.NewGuid().ToString("N"));
+		int loadedVer = -1;
+		Synchronizer.LoadSuccess loaded = v => loadedVer = v;
+		try
+		{
+			audio.SoundVolumeStorage.Set(0.25f).Save();
+			audio.MusicVolumeStorage.Set(0.75f).Save();
+			GameManager.NotificationsEnabledSet(!notifications);
+			stars.Set(2).Save();
+			DictionaryManager.SetLanguage(lang.ToString());
+			Player.DataStorage.Save();
+			Assert.True(StorageItemsManager.SaveStackLength() > 5);
+			StatusLoaderManager.SaveStatusToServer();
+			Assert.True(Session.RunUntil(() => StorageItemsManager.SaveStackLength() == 0, 10));
+			int savedVer = StorageItemsManager.DataVersion.Get();
+
+			// Another device: an empty prefs folder, the same player signed in.
+			Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", fresh);
+			Assert.Equal(0, IntStorageItem.Get("parliament_level_stars"));
+			Synchronizer.OnLoadSuccess += loaded;
+			StatusLoaderManager.LoadStatusFromServer();
+			Assert.True(Session.RunUntil(() => loadedVer >= 0, 10));
+			Assert.Equal(0.25f, audio.SoundsVolume);
+			Assert.Equal(0.75f, audio.MusicVolume);
+			Assert.Equal(!notifications, GameManager.IsNotificationsEnabled());
+			Assert.Equal(2, stars.Get());
+			Assert.Equal(lang, DictionaryManager.CurrentLang);
+			Assert.Equal(Player.Id, Player.DataStorage.GetInt("Id"));
+			Assert.Equal(Player.DisplayName, Player.DataStorage.GetString("DisplayName"));
+			// The version is kept: the load stores the same one the save did.
+			Assert.Equal(savedVer, StorageItemsManager.DataVersion.Get());
+			Assert.Equal(loadedVer + 1, savedVer);
+			Assert.Equal(0, StorageItemsManager.SaveStackLength());
+		}
+		finally
+		{
+			Synchronizer.OnLoadSuccess -= loaded;
+			Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Session.PrefsDir);
+			audio.SoundVolumeStorage.Set(sound).Save();
+			audio.MusicVolumeStorage.Set(music).Save();
+			GameManager.NotificationsEnabledSet(notifications);
+			stars.Set(stars0).Save();
+			DictionaryManager.SetLanguage(lang.ToString());
+			if (Directory.Exists(fresh)) Directory.Delete(fresh, true);
+		}
+	}
+
+	[Fact]
+	public void ServerErrorsComeBackTyped()
+	{
+		Session.Boot();
+		string token = API.PlayerToken;
+		try
+		{
+			API.PlayerToken = null;
+			Assert.Equal(Error.MissingData, Call<SynchronizerLoadResult>(cb => API.SynchronizerLoad(new SynchronizerLoadRequest(), cb)).Error);
+			API.PlayerToken = "no-such-token";
+			Assert.Equal(Error.InvalidToken, Call<SynchronizerLoadResult>(cb => API.SynchronizerLoad(new SynchronizerLoadRequest(), cb)).Error);
+		}
+		finally { API.PlayerToken = token; }
+		var notAnObject = Call<SynchronizerSaveResult>(cb => API.SynchronizerSave(new SynchronizerSaveRequest { Value = "[1]", Ver = 0 }, cb));
+		Assert.True(notAnObject.isError);
+		Assert.Equal(Error.WrongDataPassed, notAnObject.Error);
+		// A save from a device behind the server's version is a conflict, and is not stored.
+		Assert.Equal(Error.Conflict, Call<SynchronizerSaveResult>(cb =>
+			API.SynchronizerSave(new SynchronizerSaveRequest { Value = "{\"int\":{\"sync.stale\":1}}", Ver = -1 }, cb)).Error);
+		Assert.Equal(Error.InvalidDisplayName, Call<UpdateDisplayNameResult>(cb =>
+			API.UpdateDisplayName(new UpdateDisplayNameRequest { DisplayName = " " }, cb)).Error);
+		API.LastErrorMethod = null;
+	}
+
+	[Fact]
+	public void NoServerKeepsTheQueueGarbageIsNotAvailableRetryResendsAndAMalformedSaveWipesNothing()
+	{
+		Session.Boot();
+		int port = FreePort();
+		string answer = "<html>down for maintenance</html>";
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		string baseUrl = API.BaseURL;
+		API.BaseURL = "http://127.0.0.1:" + port + "/api/";
+		var stars = new IntStorageItem("parliament_level_stars");
+		int stars0 = stars.Get(), ver0 = StorageItemsManager.DataVersion.Get();
+		var lang = DictionaryManager.CurrentLang;
+		Error loadError = Error.None;
+		Synchronizer.LoadError failed = e => loadError = e;
+		Synchronizer.SaveError saveFailed = null;
+		try
+		{
+			// A save that does not reach the server keeps its queued changes.
+			foreach (string key in new[] { "points", "added_power", "parliament_level_stars", "bridges_level_stars" })
+				StorageItemsManager.PushToIntStack(key);
+			StorageItemsManager.PushToFloatStack("sound_volume");
+			StorageItemsManager.PushToFloatStack("music_volume");
+			int queued = StorageItemsManager.SaveStackLength();
+			Error saveError = Error.None;
+			saveFailed = e => saveError = e;
+			Synchronizer.OnSaveError += saveFailed;
+			StatusLoaderManager.SaveStatusToServer();
+			Assert.True(Session.RunUntil(() => saveError != Error.None, 10));
+			Assert.Equal(Error.InternetConnection, saveError);
+			Assert.Equal(queued, StorageItemsManager.SaveStackLength());
+
+			var replies = new System.Collections.Generic.List<SynchronizerLoadResult>();
+			API.SynchronizerLoad(new SynchronizerLoadRequest(), r => replies.Add(r));
+			Assert.True(Session.RunUntil(() => replies.Count == 1, 10));
+			Assert.Equal(Error.InternetConnection, replies[0].Error);
+
+			listener.Start();
+			Task.Run(() =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext c;
+					try { c = listener.GetContext(); } catch (HttpListenerException) { return; }
+					byte[] body = Encoding.UTF8.GetBytes(answer);
+					c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			});
+			// Retry sends the failed call again, to the address it first went to.
+			API.BaseURL = baseUrl;
+			API.Retry();
+			Assert.True(Session.RunUntil(() => replies.Count == 2, 10));
+			Assert.Equal(Error.ServiceNotAvailable, replies[1].Error);
+			answer = "{\"isError\":false,\"Value\":\"{}\",\"Ver\":3}";
+			API.Retry();
+			Assert.True(Session.RunUntil(() => replies.Count == 3, 10));
+			Assert.False(replies[2].isError);
+			Assert.Equal(3, replies[2].Ver);
+			API.Retry();
+			Session.Run(0.3f);
+			Assert.Equal(3, replies.Count);
+
+			// A save that is not JSON: the load fails and nothing local is wiped.
+			answer = "{\"isError\":false,\"Value\":\"{\\\"int\\\":{\\\"parliament_level_stars\\\":3},\",\"Ver\":9}";
+			API.BaseURL = "http://127.0.0.1:" + port + "/api/";
+			Synchronizer.OnLoadError += failed;
+			StatusLoaderManager.LoadStatusFromServer();
+			Assert.True(Session.RunUntil(() => loadError != Error.None, 10));
+			Assert.Equal(Error.WrongDataPassed, loadError);
+			Assert.Equal(stars0, stars.Get());
+			Assert.Equal(ver0, StorageItemsManager.DataVersion.Get());
+			Assert.Equal(lang, DictionaryManager.CurrentLang);
+			Assert.Null(Synchronizer.OnLoadSuccess?.GetInvocationList().FirstOrDefault(d => d.Method.DeclaringType == typeof(StatusLoaderManager)));
+		}
+		finally
+		{
+			Synchronizer.OnLoadError -= failed;
+			Synchronizer.OnSaveError -= saveFailed;
+			API.BaseURL = baseUrl;
+			API.LastErrorMethod = null;
+			listener.Close();
+		}
+	}
+
+	[Fact]
+	public void BothPrefsBackendsKeepEveryTypeAndDictionariesReadMissingKeysAsEmpty()
+	{
+		Session.Boot();
+		Action<int, string> write = (n, s) =>
+		{
+			new IntStorageItem("sync.prefs.int") { PushToStack = false }.Set(n).Save();
+			new FloatStorageItem("sync.prefs.float") { PushToStack = false }.Set(n + 0.5f).Save();
+			new BoolStorageItem("sync.prefs.bool") { PushToStack = false }.Set(n % 2 == 1).Save();
+			new StringStorageItem("sync.prefs.string") { PushToStack = false }.Set(s).Save();
+		};
+		Action<int, string> read = (n, s) =>
+		{
+			Assert.Equal(n, new IntStorageItem("sync.prefs.int").Get());
+			Assert.Equal(n + 0.5f, new FloatStorageItem("sync.prefs.float").Get());
+			Assert.Equal(n % 2 == 1, new BoolStorageItem("sync.prefs.bool").Get());
+			Assert.Equal(s, new StringStorageItem("sync.prefs.string").Get());
+		};
+		try
+		{
+			write(7, "plain \"7\"");
+			read(7, "plain \"7\"");
+			// The obscured backend keeps its own values: nothing is carried across.
+			UnityModulesPrefs.Activate<UnityModulesObscuredPrefs>();
+			Assert.Equal(0, new IntStorageItem("sync.prefs.int").Get());
+			write(-8, "gizli ş");
+			read(-8, "gizli ş");
+			UnityModulesPrefs.Activate<UnityModulesUnityPlayerPrefs>();
+			read(7, "plain \"7\"");
+		}
+		finally { UnityModulesPrefs.Activate<UnityModulesUnityPlayerPrefs>(); }
+
+		// A decimal comma in the device's culture does not change what is stored.
+		var culture = CultureInfo.CurrentCulture;
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			var d = new DictionaryStorageItem("sync.dict") { PushToStack = false };
+			d.SetInt("i", 3);
+			d.SetFloat("f", 0.5f);
+			d.SetBool("b", true);
+			d.SetString("s", "t");
+			d.SetString("n", "not a number");
+			d.Save();
+			CultureInfo.CurrentCulture = culture;
+			var e = new DictionaryStorageItem("sync.dict");
+			Assert.Equal((3, 0.5f, true, "t"), (e.GetInt("i"), e.GetFloat("f"), e.GetBool("b"), e.GetString("s")));
+			Assert.Equal((0, 0f, false, (string)null), (e.GetInt("x"), e.GetFloat("x"), e.GetBool("x"), e.GetString("x")));
+			Assert.Equal((0, 0f, false), (e.GetInt("n"), e.GetFloat("n"), e.GetBool("n")));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
+}
