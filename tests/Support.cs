@@ -76,21 +76,28 @@ public static class Session
 		Run(0.2f);
 	}
 
-	/// <summary>Runs frames of the given step until the condition holds or the seconds of game time pass.</summary>
+	/// <summary>
+	/// Runs frames of the given step until the condition holds or the seconds of game time pass;
+	/// server replies arrive in real time, so it goes on for up to 10 s of real time besides.
+	/// </summary>
 	public static bool RunUntil(Func<bool> condition, float seconds, float step = 0.05f)
 	{
-		for (float t = 0; t < seconds; t += step)
+		var clock = Stopwatch.StartNew();
+		for (float t = 0; t < seconds || clock.ElapsedMilliseconds < 10000; t += step)
 		{
 			if (condition()) return true;
 			EngineLoop.Step(step);
-			// Server replies arrive in real time.
-			System.Threading.Thread.Sleep(2);
+			System.Threading.Thread.Sleep(t < seconds ? 2 : 20);
 		}
 		return condition();
 	}
 
 	public static void Run(float seconds, float step = 0.05f)
 	{
-		RunUntil(() => false, seconds, step);
+		for (float t = 0; t < seconds; t += step)
+		{
+			EngineLoop.Step(step);
+			System.Threading.Thread.Sleep(2);
+		}
 	}
 }
