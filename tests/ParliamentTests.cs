@@ -59,6 +59,8 @@ public class ParliamentTests
 	[Fact]
 	public void TheIntroEndsInPlayAndTheTutorialWaitsForAHealTap()
 	{
+		// A loaded save may have dropped the tutorials setting (it then reads off).
+		GameManager.TutorialsEnabledSet(true);
 		Session.Load("Parliament");
 		Assert.True(Shown("BlockingPanel"));
 		Assert.False(Shown("PauseButton"));
