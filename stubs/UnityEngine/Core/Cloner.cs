@@ -56,7 +56,11 @@ namespace UnityEngine
 			{
 				root = CloneTree(source, map);
 				foreach (KeyValuePair<Object, Object> pair in map)
-					if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+					if (pair.Key is Component c)
+					{
+						CopyFields(c, (Component)pair.Value, map);
+						Placeholders.CarryEmpty(c, pair.Value);
+					}
 				root.m_name = source.m_name + "(Clone)";
 				Transform t = root.transform;
 				if (parent == null || worldSpace)
@@ -163,6 +167,16 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 3;
 
+		// Fields a scene leaves empty on purpose (None in the inspector): EngineLoop.LeaveEmpty.
+		internal static readonly HashSet<(Object, string)> empty = new HashSet<(Object, string)>();
+
+		// A prefab's field left empty stays empty in its instances.
+		internal static void CarryEmpty(Object source, Object copy)
+		{
+			foreach ((Object owner, string field) in new List<(Object, string)>(empty))
+				if (ReferenceEquals(owner, source)) empty.Add((copy, field));
+		}
+
 		internal static void Fill(List<GameObject> scope)
 		{
 			var queue = new Queue<(MonoBehaviour, int)>();
@@ -178,6 +192,7 @@ namespace UnityEngine
 					foreach (FieldInfo f in Serialization.Fields(mb.GetType(), typeof(MonoBehaviour)))
 					{
 						if (!typeof(Object).IsAssignableFrom(f.FieldType) || !Serialization.IsSerialized(f) || f.GetValue(mb) != null) continue;
+						if (empty.Contains((mb, f.Name))) continue;
 						object value = Resolve(f, mb.gameObject, scope, depth, queue);
 						if (value != null) f.SetValue(mb, value);
 					}

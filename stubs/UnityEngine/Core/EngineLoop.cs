@@ -42,6 +42,9 @@ namespace UnityEngine
 			finally { buildingAsset--; }
 		}
 
+		// A scene's or prefab's field left empty on purpose (None in the inspector): it gets no blank placeholder.
+		public static void LeaveEmpty(Component owner, string field) => Placeholders.empty.Add((owner, field));
+
 		// Loads a scene at once (the start of the game).
 		public static void LoadFirstScene(string name) => LoadNow(name);
 

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (not rebuilt here): plain physics -- rigidbodies move by velocity, box overlaps send
-// OnTrigger*/OnCollision* messages, rays test boxes; layer names and ignored layer pairs are set by the host.
+// Stand-in for the Unity engine (not rebuilt here): plain physics -- rigidbodies move by velocity, solid contacts keep
+// boxes apart, box overlaps send OnTrigger*/OnCollision* messages, rays test boxes; layer names and ignored layer pairs
+// are set by the host.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -60,6 +61,7 @@ namespace UnityEngine
 		{
 			public Collider a, b;
 			public bool trigger;
+			public Vector3 impulse;
 		}
 
 		// Overlapping pairs of the last step, keyed by the two colliders' instance ids.
@@ -111,9 +113,12 @@ namespace UnityEngine
 					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
 					int ia = a.GetInstanceID(), ib = b.GetInstanceID();
 					var key = ia < ib ? (ia, ib) : (ib, ia);
-					now[key] = new Pair { a = a, b = b, trigger = trigger };
+					now[key] = new Pair { a = a, b = b, trigger = trigger, impulse = trigger ? Vector3.zero : Impulse(ra, rb) };
 				}
 			}
+
+			foreach (Pair p in now.Values)
+				if (!p.trigger) Separate(p);
 
 			var ended = new List<Pair>();
 			var began = new List<Pair>();
@@ -150,13 +155,48 @@ namespace UnityEngine
 				Vector3 lo = new Vector3(Mathf.Max(minA.x, minB.x), Mathf.Max(minA.y, minB.y), Mathf.Max(minA.z, minB.z));
 				Vector3 hi = new Vector3(Mathf.Min(maxA.x, maxB.x), Mathf.Min(maxA.y, maxB.y), Mathf.Min(maxA.z, maxB.z));
 				point = (lo + hi) * 0.5f;
-				impulse = Impulse(p.a.attachedRigidbody, p.b.attachedRigidbody);
+				impulse = p.impulse;
 			}
 			Send(p.a, message, new Collision { collider = p.b, gameObject = p.b.gameObject, impulse = impulse,
 				contacts = enter ? new[] { new ContactPoint { point = point } } : new ContactPoint[0] });
 			Send(p.b, message, new Collision { collider = p.a, gameObject = p.a.gameObject, impulse = -impulse,
 				contacts = enter ? new[] { new ContactPoint { point = point } } : new ContactPoint[0] });
 		}
+
+		// A solid contact, as the solver leaves it: along the axis of least overlap the boxes no longer overlap and
+		// stop closing in (no bounce). Only a body that is not kinematic and not frozen on that axis moves.
+		static void Separate(Pair p)
+		{
+			p.a.GetBounds(out Vector3 minA, out Vector3 maxA);
+			p.b.GetBounds(out Vector3 minB, out Vector3 maxB);
+			int axis = 0;
+			float depth = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float d = Mathf.Min(Get(maxA, i), Get(maxB, i)) - Mathf.Max(Get(minA, i), Get(minB, i));
+				if (d < depth) { depth = d; axis = i; }
+			}
+			Rigidbody ra = p.a.attachedRigidbody, rb = p.b.attachedRigidbody;
+			bool ma = Moves(ra, axis), mb = Moves(rb, axis);
+			if (!ma && !mb) return;
+			Vector3 unit = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
+			Vector3 toB = Get(minB, axis) + Get(maxB, axis) > Get(minA, axis) + Get(maxA, axis) ? unit : -unit;
+			float shareA = ma && mb ? rb.mass / (ra.mass + rb.mass) : ma ? 1f : 0f;
+			if (ma) ra.position -= toB * (depth * shareA);
+			if (mb) rb.position += toB * (depth * (1f - shareA));
+			float va = ma ? Vector3.Dot(ra.velocity, unit) : 0f, vb = mb ? Vector3.Dot(rb.velocity, unit) : 0f;
+			if ((vb - va) * Vector3.Dot(toB, unit) >= 0f) return;
+			float v = ma && mb ? (ra.mass * va + rb.mass * vb) / (ra.mass + rb.mass) : 0f;
+			if (ma) ra.velocity += unit * (v - va);
+			if (mb) rb.velocity += unit * (v - vb);
+		}
+
+		static bool Moves(Rigidbody rb, int axis)
+		{
+			return rb != null && !rb.isKinematic && ((int)rb.constraints & (2 << axis)) == 0;
+		}
+
+		static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
 
 		// Relative velocity times the (reduced) mass of the moving bodies.
 		static Vector3 Impulse(Rigidbody a, Rigidbody b)
