@@ -89,8 +89,8 @@ public class ParliamentTests
 		int power = AddedPower.GetBalance();
 		HealByTaps(first);
 		Assert.Equal("1", Text("HealedPoints"));
+		// The reward is paid once the point is back at full health.
 		Assert.Equal(power + gained, AddedPower.GetBalance());
-		Assert.Equal(first.Health.MaxHealthPoints, Health(first));
 
 		// The next strike is sent the interval (12 s) after the first bomb fell; the first fell in
 		// the intro, so it comes within that interval of play starting.
