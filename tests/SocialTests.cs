@@ -137,6 +137,7 @@ public class SocialTests
 		string token = (string)other["Token"];
 		post("sync/save.php", new Dictionary<string, string> { { "Token", token }, { "Value", "{\"int\":{\"social.other\":7},\"bool\":{\"had_run\":true},\"string\":{\"lang\":\"" + DictionaryManager.CurrentLang + "\"}}" }, { "Ver", "0" } });
 		post("player/login_with_facebook.php", new Dictionary<string, string> { { "Token", token }, { "ProfileId", "social-other" } });
+		int version = StorageItemsManager.DataVersion.Get();
 		try
 		{
 			Environment.SetEnvironmentVariable("FB_USER_ID", "social-other");
@@ -150,7 +151,8 @@ public class SocialTests
 		finally
 		{
 			Reset();
-			// Back to this device's own player, as start-up signs in.
+			// Back to this device's own player and its save's version, as start-up signs in.
+			StorageItemsManager.DataVersion.Set(version).Save();
 			Player.Id = 0;
 			API.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = GameManager.DeviceCustomId }, Player.OnLogin);
 			Assert.True(Session.RunUntil(() => Player.Id == Player.IdWithCustomId, 10));
