@@ -19,7 +19,7 @@ public class StartCommandTests
 {
 	// The start command as README gives it, with no server listening at the address.
 	[Fact]
-	public void WithTheServerDownTheNoInternetNoticeShows()
+	public void WithTheServerDownTheNoInternetNoticeShowsAndLoadingStillEnds()
 	{
 		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		l.Start();
@@ -35,12 +35,16 @@ public class StartCommandTests
 		{
 			host.StandardInput.WriteLine("wait 2");
 			host.StandardInput.WriteLine("look");
+			host.StandardInput.WriteLine("wait 6");
+			host.StandardInput.WriteLine("look");
 			host.StandardInput.WriteLine("quit");
 			string output = host.StandardOutput.ReadToEnd();
 			host.WaitForExit();
 			Assert.Contains("error = InternetConnection", output);
 			Assert.Contains("scene: splash", output);
 			Assert.Matches("NotificationMessage: .+", output);
+			// Every step is marked done on an error, so loading still ends in the main scene.
+			Assert.Contains("scene: main", output);
 		}
 	}
 }
