@@ -8,7 +8,8 @@ using Object = UnityEngine.Object;
 // The Bosphorus level through the host's scene: enemies, revs, tools, crowd and the finish.
 public class BosphorusTests : IDisposable
 {
-	readonly bool tutorials = GameManager.IsTutorialsEnabled();
+	readonly bool tutorials;
+	public BosphorusTests() { Session.Boot(); tutorials = GameManager.IsTutorialsEnabled(); }
 	public void Dispose() { GameManager.TutorialsEnabledSet(tutorials); }
 
 	static Vehicle Enemy => VehiclesManager.Instance.LastActivatedEnemyVehicle;

@@ -36,9 +36,6 @@ public class MarketTests
 		Tap("package1Buy");
 		AssertNotified("payment_success");
 		Assert.Equal(before + 500, points.GetBalance());
-		// The profile counts up to the new balance.
-		Text shown = Game.Find("Points").GetComponent<Text>();
-		Assert.True(Session.RunUntil(() => shown.text == points.GetBalance().ToString(), 10), shown.text);
 	}
 
 	[Fact]

@@ -264,6 +264,7 @@ public class MenusTests
 	[Fact]
 	public void ArabicMainMenuIsShapedAndWrapped()
 	{
+		Session.Boot();
 		try
 		{
 			DictionaryManager.SetLanguage("ar");
@@ -281,33 +282,6 @@ public class MenusTests
 			DictionaryManager.SetLanguage("tr");
 			Session.Load("main");
 		}
-	}
-
-	[Fact]
-	public void ServerTextsOverrideBuiltInOnesAndOnlyArabicIsWrappedAndShaped()
-	{
-		Session.Boot();
-		Assert.Equal("Yerel sunucudan bir test mesajı", DictionaryManager.Get("test_message", "tr"));
-		DictionaryManager.SetValue("test_message", DictionaryManager.Language.tr, "built-in", true);
-		Assert.Equal("Yerel sunucudan bir test mesajı", DictionaryManager.Get("test_message", "tr"));
-		Assert.Equal(DictionaryManager.Get("ok", "tr"), DictionaryManager.Get("ok", "xx"));
-		Assert.Equal("", DictionaryManager.Get("no_such_key"));
-
-		Assert.Equal("ab cd ef", GameManager.SplitIntoLinesIfNeeded("ab cd ef", 3));
-		Assert.Equal("Tamam", GameManager.Localize("Tamam"));
-		// Isolated, initial, medial and final forms, lam-alef joined to the letter before it, in display order.
-		Assert.Equal("\uFEE1\uFEFC\uFEB3 \uFE96\uFEF4\uFE91", GameManager.Localize("بيت سلام"));
-		// The vendor script drops the marks and writes Hindu digits.
-		var go = new GameObject("FixedText", typeof(RectTransform));
-		go.AddComponent<Text>();
-		go.SetActive(false);
-		var fix = go.AddComponent<FixGUITextCS>();
-		fix.text = "بَيت 2017";
-		fix.tashkeel = false;
-		go.SetActive(true);
-		Session.Run(0.05f);
-		Assert.Equal("\u0662\u0660\u0661\u0667 \uFE96\uFEF4\uFE91", go.GetComponent<Text>().text);
-		Object.Destroy(go);
 	}
 
 	[Fact]

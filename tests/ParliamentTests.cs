@@ -6,8 +6,12 @@ using UnityEngine.UI;
 using UnityModules.Core;
 using Xunit;
 
-public class ParliamentTests
+public class ParliamentTests : IDisposable
 {
+	readonly bool tutorials;
+	public ParliamentTests() { Session.Boot(); tutorials = GameManager.IsTutorialsEnabled(); }
+	public void Dispose() { GameManager.TutorialsEnabledSet(tutorials); }
+
 	static ParliamentSceneManager Level => ParliamentSceneManager.Instance;
 	static InventoryItem AddedPower => FailedCoupStoreManager.AddedPower.Inventory;
 
@@ -59,7 +63,6 @@ public class ParliamentTests
 	[Fact]
 	public void TheIntroEndsInPlayAndTheTutorialWaitsForAHealTap()
 	{
-		// A loaded save may have dropped the tutorials setting (it then reads off).
 		GameManager.TutorialsEnabledSet(true);
 		Session.Load("Parliament");
 		Assert.True(Shown("BlockingPanel"));
@@ -188,19 +191,24 @@ public class ParliamentTests
 	public void ARewardedAdInPlayAddsThirtySecondsUnlessNoneIsReady()
 	{
 		PlayPastTutorial();
-		Session.Run(2.1f);
+		Assert.True(Session.RunUntil(() => Text("TimerText") != "-", 3));
+		// The timer shows its count at each tick: the tick after a click shows what the click did.
+		Func<int> tick = () =>
+		{
+			string shown = Text("TimerText");
+			Assert.True(Session.RunUntil(() => Text("TimerText") != shown, 2));
+			return Seconds(Text("TimerText"));
+		};
 		int left = Seconds(Text("TimerText"));
 		Click("RewardedAdButton");
 		Assert.True(Level.HasUsedRewardedAd);
-		Session.Run(1f);
-		Assert.Equal(left + 29, Seconds(Text("TimerText")));
+		Assert.Equal(left + 29, tick());
 
 		Advertisement.Ready = false;
 		try
 		{
 			Click("RewardedAdButton");
-			Session.Run(1f);
-			Assert.Equal(left + 28, Seconds(Text("TimerText")));
+			Assert.Equal(left + 28, tick());
 		}
 		finally { Advertisement.Ready = true; }
 	}
@@ -209,7 +217,7 @@ public class ParliamentTests
 	public void PauseStopsTheLevelAndClosingThePauseMenuResumesIt()
 	{
 		ParliamentHitPoint first = PlayPastTutorial();
-		Session.Run(2.1f);
+		Assert.True(Session.RunUntil(() => Text("TimerText") != "-", 3));
 		Click("PauseButton");
 		Assert.True(Shown("PauseMenu"));
 		Assert.False(GameSceneManager.GameIsPlaying);
@@ -294,4 +302,36 @@ public class ParliamentTests
 		Assert.True(Session.RunUntil(ticking, 3));
 		Assert.Equal("00:15", Text("TimerText"));
 	});
+
+	[Fact]
+	public void ADragPansTheCameraWithinItsBoundsOnlyWhilePlaying()
+	{
+		PlayPastTutorial();
+		Transform camera = Camera.main.transform;
+		Vector3 start = camera.position;
+		try
+		{
+			// Dragging right moves the ground with the finger: the camera goes left.
+			Input.mousePosition = new Vector3(600, 300, 0);
+			Input.SetMouseButton(0, true);
+			Session.Run(0.05f);
+			Input.mousePosition = new Vector3(672, 300, 0);
+			Session.Run(0.05f);
+			Assert.True(camera.position.x < start.x - 5);
+			Assert.Equal(start.y, camera.position.y);
+
+			// A long drag stops at the boundary.
+			Input.mousePosition = new Vector3(672 + 720 * 10, 300, 0);
+			Session.Run(0.05f);
+			Assert.Equal(camera.GetComponent<MoveCamera>().Bounds.xMin, camera.position.x);
+
+			// Paused, the camera stays.
+			Vector3 held = camera.position;
+			Game.Send("PauseButton", "onClick", null);
+			Input.mousePosition = new Vector3(0, 300, 0);
+			Session.Run(0.1f);
+			Assert.Equal(held, camera.position);
+		}
+		finally { Input.SetMouseButton(0, false); }
+	}
 }

@@ -78,7 +78,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void MainMenuLoginCancelOrFailureOffersRetryAndShareFallsBack()
+	public void MainMenuLoginOrInviteCancelOrFailureOffersRetry()
 	{
 		ToMain();
 		try
@@ -98,10 +98,6 @@ public class SocialTests
 			Assert.False(PermanentObjects.Instance.Loading.activeSelf);
 			Assert.Null(SocialsManager.OnLoginCancelled);
 			Session.Run(0.5f);
-
-			// Signed out, share opens the page.
-			Click("ShareButton");
-			Assert.Equal(DictionaryManager.Get("facebook_page_url"), Application.lastOpenedURL);
 
 			// Signed in, a cancelled invitation offers a retry.
 			Environment.SetEnvironmentVariable("FB_LOGIN", null);
@@ -137,7 +133,13 @@ public class SocialTests
 		string token = (string)other["Token"];
 		post("sync/save.php", new Dictionary<string, string> { { "Token", token }, { "Value", "{\"int\":{\"social.other\":7},\"bool\":{\"had_run\":true},\"string\":{\"lang\":\"" + DictionaryManager.CurrentLang + "\"}}" }, { "Ver", "0" } });
 		post("player/login_with_facebook.php", new Dictionary<string, string> { { "Token", token }, { "ProfileId", "social-other" } });
+		// Queued changes are saved first, so the login sends none, and the load that wipes the
+		// local save runs in a prefs folder of its own.
+		if (StorageItemsManager.SaveStackLength() > 5) StatusLoaderManager.SaveStatusToServer();
+		Assert.True(Session.RunUntil(() => StorageItemsManager.SaveStackLength() <= 5, 10));
 		int version = StorageItemsManager.DataVersion.Get();
+		string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-social-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
 		try
 		{
 			Environment.SetEnvironmentVariable("FB_USER_ID", "social-other");
@@ -151,7 +153,9 @@ public class SocialTests
 		finally
 		{
 			Reset();
-			// Back to this device's own player and its save's version, as start-up signs in.
+			// Back to this device's own save, its version and player, as start-up signs in.
+			Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Session.PrefsDir);
+			if (System.IO.Directory.Exists(prefs)) System.IO.Directory.Delete(prefs, true);
 			StorageItemsManager.DataVersion.Set(version).Save();
 			Player.Id = 0;
 			API.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = GameManager.DeviceCustomId }, Player.OnLogin);

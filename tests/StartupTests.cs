@@ -1,6 +1,7 @@
+using System;
 using System.Diagnostics;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
+using UnityModules.DB;
+using UnityModules.Services;
 using Xunit;
 
 public class StartupTests
@@ -9,9 +10,18 @@ public class StartupTests
 	public void SplashLoadsEveryStepThenMain()
 	{
 		Session.Boot();
-		Assert.True(Session.ReachedMain);
 		foreach (var step in GameLoadingProgressManager.ProgressSteps) Assert.Equal(100, step.Value.Percent);
+		Assert.Equal("V1.0 (local server)", GameSettings.Get("GAME_VERSION_LABEL"));
 		Assert.True(Player.IdWithCustomId > 0);
+		Assert.Equal(Player.IdWithCustomId, Player.Id);
+		Assert.Equal(Player.Id.ToString(), API.PlayerId);
+		Assert.False(string.IsNullOrEmpty(API.PlayerToken));
+		// Only the start-up language's news (tr) is kept, its ids stored.
+		Assert.Equal(new[] { 2 }, new ListStorageItem<int>("news_ids").Get());
+		Assert.Equal(DictionaryManager.Language.tr, BreakingNewsManager.Messages[2].Lang);
+		Assert.StartsWith("Son dakika", BreakingNewsManager.Messages[2].Text);
+		// The first-run load answered "missing": start-up dropped its handlers and retries nothing.
+		Assert.DoesNotContain(Synchronizer.OnLoadError?.GetInvocationList() ?? new Delegate[0], d => d.Target is GameInitializer);
 	}
 }
 

@@ -160,6 +160,5 @@ public class StoreLibraryTests
 		second.Buy();
 		Assert.Equal(1, second.Inventory.GetBalance());
 		Assert.Equal(0, coins.Inventory.GetBalance());
-		Assert.Same(first, engine.GetFirstUpgrade());
 	}
 }

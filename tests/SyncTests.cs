@@ -10,8 +10,7 @@ using UnityModules.DB;
 using UnityModules.Services;
 using Xunit;
 
-// Cloud save and the server calls: start-up against the server stand-in, a save loaded back on a fresh
-// device, the typed errors, Retry, and the two prefs backends.
+// Cloud save and the server calls: a save loaded back on a fresh device, the typed errors, Retry, and the two prefs backends.
 public class SyncTests
 {
 	static T Call<T>(Action<API.ProcessApiCallback<T>> send) where T : result
@@ -29,22 +28,6 @@ public class SyncTests
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
 		return port;
-	}
-
-	[Fact]
-	public void StartUpAppliesSettingsLogsInStoresNewsAndFindsNoSave()
-	{
-		Session.Boot();
-		Assert.Equal("V1.0 (local server)", GameSettings.Get("GAME_VERSION_LABEL"));
-		Assert.Equal(Player.IdWithCustomId, Player.Id);
-		Assert.Equal(Player.Id.ToString(), API.PlayerId);
-		Assert.False(string.IsNullOrEmpty(API.PlayerToken));
-		// Only the start-up language's news (tr) is kept, its ids stored.
-		Assert.Equal(new[] { 2 }, new ListStorageItem<int>("news_ids").Get());
-		Assert.Equal(DictionaryManager.Language.tr, BreakingNewsManager.Messages[2].Lang);
-		Assert.StartsWith("Son dakika", BreakingNewsManager.Messages[2].Text);
-		// The first-run load answered "missing": start-up dropped its handlers and retries nothing.
-		Assert.DoesNotContain(Synchronizer.OnLoadError?.GetInvocationList() ?? new Delegate[0], d => d.Target is GameInitializer);
 	}
 
 	[Fact]

@@ -7,12 +7,10 @@ namespace Facebook.Unity
 		public static AccessToken CurrentAccessToken { get; internal set; }
 
 		public string TokenString { get; private set; }
-		public string UserId { get; private set; }
 
-		internal AccessToken(string tokenString, string userId)
+		internal AccessToken(string tokenString)
 		{
 			TokenString = tokenString;
-			UserId = userId;
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace Facebook.Unity
 
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	// Settings come from environment variables, read at each call:
 	// FB_APP_ID; FB_USER_ID, FB_USER_NAME, FB_USER_AVATAR (the local user);
@@ -41,7 +41,7 @@ namespace Facebook.Unity
 				result = FacebookResult.Failure("Login failed");
 			else
 			{
-				AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), UserId);
+				AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"));
 				result = FacebookResult.Success(new Dictionary<string, object> {
 					{ "user_id", UserId },
 					{ "access_token", AccessToken.CurrentAccessToken.TokenString },
@@ -123,7 +123,7 @@ namespace Facebook.Unity
 					result = NotLoggedIn();
 				else
 				{
-					AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), UserId);
+					AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"));
 					result = FacebookResult.Success(new Dictionary<string, object> {
 						{ "user_id", UserId }, { "access_token", AccessToken.CurrentAccessToken.TokenString } });
 				}

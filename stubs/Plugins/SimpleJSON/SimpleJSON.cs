@@ -216,11 +216,6 @@ namespace SimpleJSON
 			items.Add(item);
 		}
 
-		public override int Count
-		{
-			get { return items.Count; }
-		}
-
 		internal override void WriteTo(JsonWriter writer)
 		{
 			writer.WriteStartArray();
@@ -238,10 +233,6 @@ namespace SimpleJSON
 		internal JSONData(JValue data)
 		{
 			this.data = data;
-		}
-
-		public JSONData(string aData) : this(new JValue(aData))
-		{
 		}
 
 		public override string Value

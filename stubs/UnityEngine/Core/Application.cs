@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Application
 	{
@@ -110,8 +110,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Escape = 27,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		Escape = 27
 	}
 
 	public static class Input

@@ -11,14 +11,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get => m_gameObject; internal set => m_gameObject = value; }
 		public Transform transform => m_gameObject?.transform;
-		public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
 		public bool CompareTag(string tag) => m_gameObject.tag == tag;
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 
 		// Engine-side setup/teardown for stand-in components, called when created on / removed from a live object.
 		internal virtual void OnEngineAdded() { }

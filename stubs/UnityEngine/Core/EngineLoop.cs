@@ -48,16 +48,6 @@ namespace UnityEngine
 		// Loads a scene at once (the start of the game).
 		public static void LoadFirstScene(string name) => LoadNow(name);
 
-		// Sends a message to the scripts of an active object, as a button's click or the touch screen would.
-		public static bool Send(GameObject target, string method, params object[] args)
-		{
-			if (target == null || !target.activeInHierarchy) return false;
-			bool any = false;
-			foreach (Component c in target.components.ToArray())
-				if (c is MonoBehaviour mb && mb.alive) any |= Messages.Invoke(mb, method, args);
-			return any;
-		}
-
 		public static void Step(float deltaTime)
 		{
 			frame++;
@@ -101,7 +91,7 @@ namespace UnityEngine
 				pendingScene = null;
 				pendingOperation = null;
 				LoadNow(name);
-				if (op != null) { op.progress = 1f; op.isDone = true; }
+				if (op != null) op.isDone = true;
 			}
 			Input.EndFrame();
 		}

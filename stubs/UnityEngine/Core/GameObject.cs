@@ -36,7 +36,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public bool activeSelf => m_activeSelf;
 

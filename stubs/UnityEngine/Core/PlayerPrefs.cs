@@ -77,11 +77,6 @@ namespace UnityEngine
 			lock (sync) { Load(); if (values.Remove(key)) Save(); }
 		}
 
-		public static void DeleteAll()
-		{
-			lock (sync) { Load(); values.Clear(); Save(); }
-		}
-
 		public static void Save()
 		{
 			lock (sync)

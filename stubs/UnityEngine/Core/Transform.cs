@@ -22,7 +22,7 @@ namespace UnityEngine
 			localScale = from.localScale;
 		}
 
-		public Transform parent { get => m_parent; set => SetParent(value, true); }
+		public Transform parent => m_parent;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 

@@ -5,11 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType
-	{
-		PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-		Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
-	}
+	public enum EventTriggerType { PointerClick = 4 }
 
 	public class BaseEventData { }
 

@@ -36,31 +36,5 @@ namespace UnityEngine
 			t = Repeat(t, length * 2f);
 			return length - Math.Abs(t - length);
 		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) =>
-			SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime,
-			float maxSpeed, float deltaTime)
-		{
-			// The critically damped spring of Game Programming Gems 4 (ch. 1.10), as Unity documents it.
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float k = omega * deltaTime;
-			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (originalTo - current > 0f == output > originalTo)
-			{
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
-			}
-			return output;
-		}
 	}
 }

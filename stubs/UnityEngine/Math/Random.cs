@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine (not rebuilt here): UnityEngine.Random, seedable.
+// Stand-in for the Unity engine (not rebuilt here): UnityEngine.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { rng = new System.Random(seed); }
+		static readonly System.Random rng = new System.Random();
 
 		// In [0, 1], both ends included, as Unity's float Range.
 		public static float value => rng.Next(0x1000001) / 16777216f;

@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 
 		// The first enabled camera tagged MainCamera on an active object.
 		public static Camera main

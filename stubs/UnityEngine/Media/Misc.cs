@@ -21,7 +21,7 @@ namespace UnityEngine
 	{
 		public int fontSize { get; set; }
 		public TextAnchor alignment { get; set; }
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState normal { get; } = new GUIStyleState();
 	}
 
 	public static class GUILayout

@@ -60,7 +60,7 @@ namespace UnityEngine.Networking
 			Task.Run(async () =>
 			{
 				var r = await HttpReply.Fetch(HttpMethod.Post, url, content, cancel.Token);
-				lock (gate) { reply = r; op.progress = 1f; op.isDone = true; }
+				lock (gate) { reply = r; op.isDone = true; }
 			});
 			return op;
 		}

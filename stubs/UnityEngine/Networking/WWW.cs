@@ -11,12 +11,10 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
-		// Binary parts are only kept: nothing here posts a form that has them (the Facebook upload goes to FB.API).
-		internal readonly List<(string name, byte[] contents, string fileName)> binaryData = new List<(string, byte[], string)>();
-
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null) { binaryData.Add((fieldName, contents, fileName)); }
+		// Binary parts are dropped: nothing here posts a form that has them (the Facebook upload goes to FB.API).
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null) { }
 	}
 
 	public class WWW : CustomYieldInstruction

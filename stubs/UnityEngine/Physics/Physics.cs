@@ -22,19 +22,12 @@ namespace UnityEngine
 			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
 		}
 
-		public int value { get; set; }
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
-
 		public static int NameToLayer(string layerName)
 		{
 			for (int i = 0; i < 32; i++)
 				if (names[i] != null && names[i] == layerName) return i;
 			return -1;
 		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 
 		public static int GetMask(params string[] layerNames)
 		{
@@ -53,7 +46,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
 
 		static readonly bool[,] ignored = new bool[32, 32];
 
@@ -72,8 +65,6 @@ namespace UnityEngine
 			ignored[layer1, layer2] = ignore;
 			ignored[layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
 		static bool Live(Collider c)
 		{

@@ -1,14 +1,14 @@
 // Stand-in for the Unity engine (not rebuilt here): Rigidbody state, moved by Physics.Simulate each fixed step.
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1 }
 
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
 	}
 
-	public enum RigidbodyInterpolation { None = 0, Interpolate = 1 }
+	public enum RigidbodyInterpolation { Interpolate = 1 }
 
 	public class Rigidbody : Component
 	{
@@ -19,7 +19,6 @@ namespace UnityEngine
 		[SerializeField] RigidbodyConstraints m_Constraints;
 		[SerializeField] RigidbodyInterpolation m_Interpolation;
 		Vector3 m_Velocity;
-		Vector3 pendingAcceleration;
 
 		public float mass { get { return m_Mass; } set { m_Mass = value > 1e-7f ? value : 1e-7f; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
@@ -30,23 +29,14 @@ namespace UnityEngine
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			switch (mode)
-			{
-				case ForceMode.Impulse: m_Velocity += force / m_Mass; break;
-				case ForceMode.VelocityChange: m_Velocity += force; break;
-				case ForceMode.Force: pendingAcceleration += force / m_Mass; break;
-				default: pendingAcceleration += force; break;
-			}
-		}
+		// Impulse is the only mode the scripts use.
+		public void AddForce(Vector3 force, ForceMode mode) { m_Velocity += force / m_Mass; }
 
-		// One fixed step: forces, gravity, drag, frozen axes, then the move.
+		// One fixed step: gravity, drag, frozen axes, then the move.
 		internal void Integrate(float step)
 		{
-			Vector3 v = m_Velocity + pendingAcceleration * step;
-			pendingAcceleration = Vector3.zero;
 			if (m_IsKinematic) return;
+			Vector3 v = m_Velocity;
 			if (m_UseGravity) v += Physics.gravity * step;
 			v *= 1f / (1f + m_Drag * step);
 			if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;

@@ -23,7 +23,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
 			definitions.RemoveAll(d => d.id == id);
-			definitions.Add(new ProductDefinition(id, type));
+			definitions.Add(new ProductDefinition(id));
 			return this;
 		}
 	}

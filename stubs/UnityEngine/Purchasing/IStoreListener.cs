@@ -5,7 +5,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseFailureReason { ProductUnavailable, UserCancelled, PaymentDeclined }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IExtensionProvider
 	{

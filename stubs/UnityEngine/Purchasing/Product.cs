@@ -5,24 +5,22 @@ namespace UnityEngine.Purchasing
 
 	public class ProductDefinition
 	{
-		public ProductDefinition(string id, ProductType type)
+		public ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 	}
 
 	// No store catalogue here: the price is 0 and the texts are empty.
 	public class ProductMetadata
 	{
-		public decimal localizedPrice { get; private set; }
-		public string isoCurrencyCode { get; private set; } = "";
-		public string localizedPriceString { get; private set; } = "";
-		public string localizedTitle { get; private set; } = "";
-		public string localizedDescription { get; private set; } = "";
+		public decimal localizedPrice { get; }
+		public string isoCurrencyCode { get; } = "";
+		public string localizedPriceString { get; } = "";
+		public string localizedTitle { get; } = "";
+		public string localizedDescription { get; } = "";
 	}
 
 	public class Product

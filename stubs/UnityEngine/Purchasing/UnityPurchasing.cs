@@ -51,7 +51,7 @@ namespace UnityEngine.Purchasing
 			Product product = products.all.FirstOrDefault(p => p.definition.id == productId);
 			if (product == null)
 			{
-				listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable);
+				listener.OnPurchaseFailed(new Product(new ProductDefinition(productId)), PurchaseFailureReason.ProductUnavailable);
 				return;
 			}
 			if (UnityPurchasing.TakePayment())

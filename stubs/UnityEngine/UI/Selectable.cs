@@ -29,21 +29,19 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 
-		float m_MinValue;
 		float m_MaxValue = 1f;
 		float m_Value;
 
 		// Serialized, so a scene that leaves it unset gets a blank placeholder like the game's own fields.
 		[field: SerializeField] public RectTransform fillRect { get; set; }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
 		public float value { get { return m_Value; } set { Set(value); } }
 		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-		// Clamps to [minValue, maxValue]; listeners hear only real changes.
+		// Clamps to [0, maxValue]; listeners hear only real changes.
 		void Set(float v)
 		{
-			v = v < m_MinValue ? m_MinValue : v > m_MaxValue ? m_MaxValue : v;
+			v = v < 0f ? 0f : v > m_MaxValue ? m_MaxValue : v;
 			if (v == m_Value) return;
 			m_Value = v;
 			onValueChanged.Invoke(v);
@@ -71,7 +69,7 @@ namespace UnityEngine.UI
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
 		public bool inertia { get; set; } = true;
-		// No layout here: the position is only what was last set (0 at first).
-		public float horizontalNormalizedPosition { get; set; }
+		// No layout here: the position stays 0.
+		public float horizontalNormalizedPosition => 0f;
 	}
 }
