@@ -30,7 +30,9 @@ namespace UnityEngine
 			values.Clear();
 			string file = Path.Combine(folder, "prefs.json");
 			if (!File.Exists(file)) return;
-			foreach (KeyValuePair<string, JToken> p in JObject.Parse(File.ReadAllText(file)))
+			// Strings that look like dates stay as written.
+			JObject stored = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
+			foreach (KeyValuePair<string, JToken> p in stored)
 			{
 				switch (p.Value.Type)
 				{
