@@ -89,16 +89,8 @@ public static partial class Scenes
 		manager.ToolsTutorialDestination = tools.RevVehiclesButtons;
 
 		var finish = (BridgesFinishUI)manager.FinishUI;
-		finish.WinProgressPercent = Label("WinProgressPercent", finish.Win.transform);
-		finish.WinProgressPercentSlider = Ui<Slider>("WinProgressSlider", finish.Win.transform);
-		finish.WinProgressPercentSlider.maxValue = 100;
-		finish.WinRewardedAdObjectWrapper = Ui("WinRewardedAd", finish.Win.transform);
-		Click("WinRewardedAdButton", finish.WinRewardedAdObjectWrapper.transform, manager.ShowRewardedAd);
-		finish.LoseProgressPercent = Label("LoseProgressPercent", finish.Lose.transform);
-		finish.LoseProgressPercentSlider = Ui<Slider>("LoseProgressSlider", finish.Lose.transform);
-		finish.LoseProgressPercentSlider.maxValue = 100;
-		finish.LoseRewardedAdObjectWrapper = Ui("LoseRewardedAd", finish.Lose.transform);
-		Click("LoseRewardedAdButton", finish.LoseRewardedAdObjectWrapper.transform, manager.ShowRewardedAd);
+		(finish.WinProgressPercent, finish.WinProgressPercentSlider, finish.WinRewardedAdObjectWrapper) = FinishSide("Win", finish.Win, manager.ShowRewardedAd);
+		(finish.LoseProgressPercent, finish.LoseProgressPercentSlider, finish.LoseRewardedAdObjectWrapper) = FinishSide("Lose", finish.Lose, manager.ShowRewardedAd);
 	}
 
 	static void BosphorusLayers()

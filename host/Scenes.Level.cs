@@ -110,6 +110,18 @@ public static partial class Scenes
 		return manager;
 	}
 
+	// One side (Win or Lose) of a level's finish screen: its percent text, the 0..100 slider and the
+	// rewarded-ad offer.
+	static (Text, Slider, GameObject) FinishSide(string side, GameObject parent, UnityEngine.Events.UnityAction showAd)
+	{
+		Text percent = Label(side + "ProgressPercent", parent.transform);
+		Slider slider = Ui<Slider>(side + "ProgressSlider", parent.transform);
+		slider.maxValue = 100;
+		GameObject ad = Ui(side + "RewardedAd", parent.transform);
+		Click(side + "RewardedAdButton", ad.transform, showAd);
+		return (percent, slider, ad);
+	}
+
 	// The level's camera: tagged MainCamera (Camera.main), with CameraShake; the level adds its
 	// own camera script.
 	static Camera MainCamera(Vector3 position, Vector3 euler, bool orthographic)

@@ -28,18 +28,10 @@ public static partial class Scenes
 		var finish = (ParliamentFinishUI)manager.FinishUI;
 		finish.WinHealedCount = Label("WinHealedCount", finish.Win.transform);
 		finish.WinNotHealedCount = Label("WinNotHealedCount", finish.Win.transform);
-		finish.WinProgressPercent = Label("WinProgressPercent", finish.Win.transform);
-		finish.WinProgressPercentSlider = Ui<Slider>("WinProgressSlider", finish.Win.transform);
-		finish.WinProgressPercentSlider.maxValue = 100;
-		finish.WinRewardedAdObjectWrapper = Ui("WinRewardedAd", finish.Win.transform);
-		Click("WinRewardedAdButton", finish.WinRewardedAdObjectWrapper.transform, manager.ShowRewardedAd);
+		(finish.WinProgressPercent, finish.WinProgressPercentSlider, finish.WinRewardedAdObjectWrapper) = FinishSide("Win", finish.Win, manager.ShowRewardedAd);
 		finish.LoseHealedCount = Label("LoseHealedCount", finish.Lose.transform);
 		finish.LoseNotHealedCount = Label("LoseNotHealedCount", finish.Lose.transform);
-		finish.LoseProgressPercent = Label("LoseProgressPercent", finish.Lose.transform);
-		finish.LoseProgressPercentSlider = Ui<Slider>("LoseProgressSlider", finish.Lose.transform);
-		finish.LoseProgressPercentSlider.maxValue = 100;
-		finish.LoseRewardedAdObjectWrapper = Ui("LoseRewardedAd", finish.Lose.transform);
-		Click("LoseRewardedAdButton", finish.LoseRewardedAdObjectWrapper.transform, manager.ShowRewardedAd);
+		(finish.LoseProgressPercent, finish.LoseProgressPercentSlider, finish.LoseRewardedAdObjectWrapper) = FinishSide("Lose", finish.Lose, manager.ShowRewardedAd);
 
 		var added = new GameObject("ParliamentAddedPower").AddComponent<ParliamentAddedPower>();
 		added.MaterialItems = new List<ParliamentAddedPowerMaterial> { new ParliamentAddedPowerMaterial { Material = new Material { name = "Parliament" } } };
