@@ -31,9 +31,13 @@ public static class Game
 		Scenes.RegisterScenes();
 	}
 
+	/// <summary>The first active object named NAME, or with NAME#N the N-th, in the order they were made.</summary>
 	public static GameObject Find(string name)
 	{
-		return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+		int hash = name.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) n = 1;
+		else name = name.Substring(0, hash);
+		return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ElementAtOrDefault(n - 1);
 	}
 
 	/// <summary>Calls METHOD on the named active object, as a button's click or an event trigger does.</summary>

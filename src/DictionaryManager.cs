@@ -27,10 +27,10 @@ public class DictionaryManager : MonoBehaviour
 			{
 				return DefaultLang;
 			}
-			// Throws if the stored string is not a Language name, and SetLanguage stores any
-			// string it is given.
-			Language lang = (Language)System.Enum.Parse(typeof(Language), CurrentLangStorage.Get());
-			return lang;
+			// A stored string that names no language (none stored, or any string SetLanguage was
+			// given) gives the default one.
+			string lang = CurrentLangStorage.Get();
+			return System.Enum.IsDefined(typeof(Language), lang) ? (Language)System.Enum.Parse(typeof(Language), lang) : DefaultLang;
 		}
 	}
 

@@ -226,6 +226,9 @@ public class BosphorusTests : IDisposable
 		Assert.True(Shown(sedan));
 		Use(sedan, 1);
 		Assert.False(Shown(sedan));
+		// A typed NAME#N reaches the N-th active button: with the Sedan's gone, the second is 4Wheeled's.
+		Game.Send("RevVehicleButton(Clone)#2", "ClickedOnButton", null);
+		Assert.Equal("4Wheeled", Rev.Definition.Name);
 	}
 
 	[Fact]

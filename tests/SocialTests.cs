@@ -118,8 +118,8 @@ public class SocialTests
 	public void LoginWithAProfileOfAnotherPlayerLoadsThatPlayersSave()
 	{
 		ToMain();
-		// A second device: its own player, a save as a device that has run saves it (with a language: a save
-		// without one leaves none here) and the Facebook profile linked to it.
+		// A second device: its own player, a save as a device that has run saves it (with no language, as
+		// when its player never changed it) and the Facebook profile linked to it.
 		var http = new HttpClient();
 		Func<string, Dictionary<string, string>, JObject> post = (path, form) =>
 		{
@@ -131,7 +131,7 @@ public class SocialTests
 		};
 		JObject other = post("player/login_with_custom_id.php", new Dictionary<string, string> { { "CustomId", "social-tests-second-device" } });
 		string token = (string)other["Token"];
-		post("sync/save.php", new Dictionary<string, string> { { "Token", token }, { "Value", "{\"int\":{\"social.other\":7},\"bool\":{\"had_run\":true},\"string\":{\"lang\":\"" + DictionaryManager.CurrentLang + "\"}}" }, { "Ver", "0" } });
+		post("sync/save.php", new Dictionary<string, string> { { "Token", token }, { "Value", "{\"int\":{\"social.other\":7},\"bool\":{\"had_run\":true}}" }, { "Ver", "0" } });
 		post("player/login_with_facebook.php", new Dictionary<string, string> { { "Token", token }, { "ProfileId", "social-other" } });
 		// Queued changes are saved first, so the login sends none, and the load that wipes the
 		// local save runs in a prefs folder of its own.
@@ -149,6 +149,15 @@ public class SocialTests
 			Assert.NotEqual(Player.IdWithCustomId, Player.IdWithFacebook);
 			Assert.Equal(Player.IdWithFacebook, Player.Id);
 			Assert.Equal(7, IntStorageItem.Get("social.other"));
+			// With no language loaded, texts and the settings screen use the default one.
+			Assert.Equal(DictionaryManager.Get("ok", DictionaryManager.DefaultLang.ToString()), DictionaryManager.Get("ok"));
+			var exceptions = new List<string>();
+			Application.LogCallback log = (m, s, t) => { if (t == LogType.Exception) exceptions.Add(m); };
+			Application.logMessageReceived += log;
+			try { Session.Load("settings"); }
+			finally { Application.logMessageReceived -= log; }
+			Assert.Empty(exceptions);
+			Session.Load("main");
 		}
 		finally
 		{
@@ -245,25 +254,25 @@ public class SocialTests
 			MenuBase token = menu("AccessTokenMenu"), events = menu("AppEvents"), links = menu("AppLinks"), pay = menu("Pay");
 
 			ConsoleBase.Press("Refresh Access Token");
-			token.OnGUI();
+			Session.Run(0.05f);
 			Assert.Equal("Error: Not logged in", token.Status);
 			SignIn();
 			ConsoleBase.Press("Refresh Access Token");
-			token.OnGUI();
+			Session.Run(0.05f);
 			Assert.StartsWith("Success: ", token.Status);
 
 			ConsoleBase.Press("Log FB App Event");
-			events.OnGUI();
+			Session.Run(0.05f);
 			Assert.Equal("Logged FB.AppEvent", events.Status);
 			Assert.EndsWith("/analytics/" + FB.AppId, LogView.Lines[LogView.Lines.Count - 1]);
 
 			ConsoleBase.Press("Fetch Deferred App Link");
-			links.OnGUI();
+			Session.Run(0.05f);
 			Assert.StartsWith("Success: ", links.Status);
 
 			ConsoleBase.EnterText("Product: ", "points");
 			ConsoleBase.Press("Call Pay");
-			pay.OnGUI();
+			Session.Run(0.05f);
 			Assert.Equal("Error: Not paid", pay.Status);
 		}
 		finally

@@ -71,6 +71,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.IsReady(false)) c.Run();
 			Each("LateUpdate");
+			Each("OnGUI");
 			inEndOfFrame = true;
 			try
 			{

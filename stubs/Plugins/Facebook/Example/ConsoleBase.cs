@@ -6,7 +6,8 @@ namespace Facebook.Unity.Example
 {
 	public class ConsoleBase : MonoBehaviour
 	{
-		// Stand-in only: what the next GUI pass will see as pressed or typed, by label.
+		// Stand-in only: what the next GUI pass will see as pressed or typed, by label; the control
+		// drawn with that label uses it up.
 		static readonly HashSet<string> pressed = new HashSet<string>();
 		static readonly Dictionary<string, string> typed = new Dictionary<string, string>();
 
@@ -24,19 +25,13 @@ namespace Facebook.Unity.Example
 
 		protected bool Button(string label)
 		{
-			return pressed.Contains(label);
+			return pressed.Remove(label);
 		}
 
 		protected void LabelAndTextField(string label, ref string text)
 		{
 			string value;
-			if (typed.TryGetValue(label, out value)) text = value;
-		}
-
-		protected static void EndGuiPass()
-		{
-			pressed.Clear();
-			typed.Clear();
+			if (typed.Remove(label, out value)) text = value;
 		}
 	}
 }

@@ -5,11 +5,9 @@ namespace Facebook.Unity.Example
 	{
 		protected abstract void GetGui();
 
-		// One GUI pass: the menu sees the pending presses and typed text, which are then used up.
-		public void OnGUI()
+		void OnGUI()
 		{
 			GetGui();
-			EndGuiPass();
 		}
 
 		protected void HandleResult(IResult result)
