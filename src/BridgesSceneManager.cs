@@ -136,6 +136,7 @@ public class BridgesSceneManager : GameSceneManager
         GameOnDestroy();
 
         GamePlayAddedPower.OnAddedPowerEnabled -= GamePlayAddedPower_OnAddedPowerEnabled;
+        AdsManager.OnRewardedVideoSuccess -= RewardedAdSuccess;
 
         if (DestroyedEnemiesCount > 0)
         {
@@ -154,6 +155,7 @@ public class BridgesSceneManager : GameSceneManager
 
     public override void ShowRewardedAd()
     {
+        AdsManager.OnRewardedVideoSuccess -= RewardedAdSuccess;
         AdsManager.OnRewardedVideoSuccess += RewardedAdSuccess;
         base.ShowRewardedAd();
     }

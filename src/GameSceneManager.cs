@@ -210,6 +210,8 @@ public class GameSceneManager : MonoBehaviour
 		}
 
 		BreakingNewsManager.OnMessageShown -= OnBreakingNewsMessageShown;
+
+		AdsManager.OnRewardedVideoCancel -= RewardedAdCanceled;
 	}
 
 	protected void OnGamePausedCall ()
@@ -230,8 +232,9 @@ public class GameSceneManager : MonoBehaviour
 
 	public virtual void ShowRewardedAd ()
 	{
-		// Removed only in RewardedAdCanceled, so each call without a cancel leaves one more
-		// subscription.
+		// Removing before adding keeps one handler across ads that were not canceled; the last
+		// one is removed in GameOnDestroy.
+		AdsManager.OnRewardedVideoCancel -= RewardedAdCanceled;
 		AdsManager.OnRewardedVideoCancel += RewardedAdCanceled;
 		AdsManager.ShowRewardedAd();
 	}
@@ -287,7 +290,7 @@ public class GameSceneManager : MonoBehaviour
 		{
 			BreakingNewsPanel.Init(Message);
 
-			// Closing the panel calls Resume through PausePanelClosed.
+			// Closing the panel calls Resume through PausePanelClosed, unless gameplay has ended.
 			Dialogs.EmptyDialog.AddChild(BreakingNewsPanel.gameObject).OnClosed(PausePanelClosed).Show();
 
 			Pause();
@@ -296,7 +299,11 @@ public class GameSceneManager : MonoBehaviour
 
 	protected void PausePanelClosed ()
 	{
-		Resume();
+		// A panel opened over the finish screen must not restart an ended game.
+		if (!IsGamePlayEnded)
+		{
+			Resume();
+		}
 	}
 
 	public void Pause ()

@@ -36,7 +36,8 @@ public class ParliamentCameraScript : MonoBehaviour
         MoveCameraScript = GetComponent<MoveCamera>();
 
 
-        // Only the first bomb drop is handled; the handler unsubscribes itself when it runs.
+        // Only the first bomb drop is handled; the handler unsubscribes itself when it runs, or
+        // OnDestroy removes it.
         ParliamentAirPlane.OnAirplaneBombFired += OnAirplaneBombFired;
     }
 
@@ -54,6 +55,7 @@ public class ParliamentCameraScript : MonoBehaviour
     void OnDestroy()
     {
         Instance = null;
+        ParliamentAirPlane.OnAirplaneBombFired -= OnAirplaneBombFired;
         // A fresh enumerator is passed here, so this call does not stop the running coroutine.
         StopCoroutine(IdleCameraAfterWhile());
     }

@@ -275,6 +275,13 @@ public class ParliamentHitPoint : MonoBehaviour
         shrapnel.gameObject.SetActive(true);
         shrapnel.Play();
 
+        // A point hit again before it is healed stops its earlier smoke and fire, which then go
+        // back to the pool.
+        if (Smoke != null)
+        {
+            Smoke.Stop();
+            Fire.Stop();
+        }
         Smoke = ParticleSystemManager.Instance.GetParticles("Smoke");
         Smoke.transform.position = Trigger.transform.position + ParticlesOffset;
         Smoke.gameObject.SetActive(true);

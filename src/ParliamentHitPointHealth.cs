@@ -63,7 +63,7 @@ public class ParliamentHitPointHealth : MonoBehaviour
     }
     /// <summary>
     /// Decay is skipped while the game is not playing but the loop keeps running; it ends once
-    /// health is zero or the point is no longer interactive.
+    /// health is zero or the point is no longer interactive, and a heal to full stops it at once.
     /// </summary>
     IEnumerator DecreaseHealthEachWhile()
     {
@@ -134,6 +134,7 @@ public class ParliamentHitPointHealth : MonoBehaviour
             if (CurrentHealth == MaxHealthPoints)
             {
                 IsInteractive = false;
+                StopAllCoroutines();
                 if (OnPointHealed != null)
                 {
                     OnPointHealed();

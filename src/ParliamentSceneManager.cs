@@ -139,10 +139,12 @@ public class ParliamentSceneManager : GameSceneManager
 
     /// <summary>
     /// Subscribed just before the ad so only this scene's ad grants the 30 extra seconds; the
-    /// success handler unsubscribes itself.
+    /// success handler unsubscribes itself. Removing before adding keeps one handler after a
+    /// canceled ad, and OnDestroy removes one still waiting.
     /// </summary>
     public override void ShowRewardedAd()
     {
+        AdsManager.OnRewardedVideoSuccess -= RewardedAdSuccess;
         AdsManager.OnRewardedVideoSuccess += RewardedAdSuccess;
         base.ShowRewardedAd();  
     }
@@ -182,6 +184,7 @@ public class ParliamentSceneManager : GameSceneManager
         }
         BreakingNewsManager.Stop("parliament");
         ParliamentAirPlane.OnAirplaneBombFired -= OnAirplaneBombFired;
+        AdsManager.OnRewardedVideoSuccess -= RewardedAdSuccess;
         this.OnGameResumed -= ParliamentOnGameResumedCall;
         this.OnGamePaused -= ParliamentOnGamePausedCall;
         Timer.OnTimeEnded -= OnTimeEnded;

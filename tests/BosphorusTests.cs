@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -183,6 +184,11 @@ public class BosphorusTests : IDisposable
 		Assert.Equal("0%", Text("LoseProgressPercent"));
 		Assert.NotNull(Game.Find("LoseRewardedAd"));
 
+		// With no ad ready nothing changes; the next ad sends one fresh enemy.
+		Advertisement.Ready = false;
+		try { Game.Send("LoseRewardedAdButton", "onClick", null); }
+		finally { Advertisement.Ready = true; }
+		Assert.False(GameSceneManager.GameIsPlaying);
 		Assert.Equal("LoseRewardedAdButton.onClick", Game.Send("LoseRewardedAdButton", "onClick", null));
 		Assert.True(Session.RunUntil(() => BridgesSceneManager.Instance.HasUsedRewardedAd, 2));
 		Assert.True(GameSceneManager.GameIsPlaying);
@@ -191,6 +197,13 @@ public class BosphorusTests : IDisposable
 		Assert.Equal(70, Enemy.Health.CurrentHealth);
 		Assert.Equal(X(Points.EnemyPoint), X(Enemy), 0);
 		Assert.Equal(2, Enemy.Definition.UsedCount);
+
+		// A canceled ad leaves no handler on the left level.
+		Advertisement.Ready = false;
+		try { Game.Send("RewardedAdButton", "onClick", null); }
+		finally { Advertisement.Ready = true; }
+		Session.Load("main");
+		Assert.False(Session.HoldsDestroyed(AdsManager.OnRewardedVideoSuccess));
 	}
 
 	[Fact]

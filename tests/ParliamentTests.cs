@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
@@ -65,6 +66,11 @@ public class ParliamentTests : IDisposable
 	{
 		GameManager.TutorialsEnabledSet(true);
 		Session.Load("Parliament");
+		// Restarted before the first bomb falls, the level leaves no handler on the old camera.
+		ParliamentSceneManager old = Level;
+		old.Reload();
+		Assert.True(Session.RunUntil(() => Level != null && Level != old, 2));
+		Assert.False(Session.HoldsDestroyed(ParliamentAirPlane.OnAirplaneBombFired));
 		Assert.True(Shown("BlockingPanel"));
 		Assert.False(Shown("PauseButton"));
 		Assert.True(Session.RunUntil(() => GameSceneManager.IsGamePlayStarted, 30, Quick));
@@ -106,6 +112,28 @@ public class ParliamentTests : IDisposable
 		Assert.False(second.Health.IsInteractive);
 		Assert.InRange(Level.DestroyedPointsCount, 1, 2);
 		Assert.Equal(Level.DestroyedPointsCount.ToString(), Text("DestroyedPoints"));
+	}
+
+	[Fact]
+	public void APointStruckAgainKeepsOneSmokeAndFireAndDecaysOnceASecond()
+	{
+		ParliamentHitPoint first = PlayPastTutorial();
+		Vector3 spot = Game.Find(first.name + "Trigger").transform.position + Vector3.up;
+		Func<int> burning = () => UnityEngine.Object.FindObjectsOfType<ParticleSystem>()
+			.Count(p => p.isPlaying && p.transform.position == spot && (p.name.StartsWith("Smoke") || p.name.StartsWith("Fire")));
+		first.PointIsHit();
+		Assert.Equal(2, burning());
+		HealByTaps(first);
+		Assert.Equal(0, burning());
+
+		// Struck again at once after a heal, it loses its decay once a second, and a heal keeps it full.
+		first.PointIsHit();
+		float struck = Health(first);
+		Session.Run(2.5f);
+		Assert.Equal(struck - 2 * first.GetComponent<ParliamentHitPointStatistics>().HealthDecreasePerSecond, Health(first));
+		HealByTaps(first);
+		Session.Run(1.1f);
+		Assert.Equal(first.Health.MaxHealthPoints, Health(first));
 	}
 
 	[Fact]
@@ -211,6 +239,16 @@ public class ParliamentTests : IDisposable
 			Assert.Equal(left + 28, tick());
 		}
 		finally { Advertisement.Ready = true; }
+		// The ad after a canceled one adds its time once.
+		Click("RewardedAdButton");
+		Assert.Equal(left + 57, tick());
+
+		// A canceled ad leaves no handler on the left level.
+		Advertisement.Ready = false;
+		try { Click("RewardedAdButton"); }
+		finally { Advertisement.Ready = true; }
+		Session.Load("main");
+		Assert.False(Session.HoldsDestroyed(AdsManager.OnRewardedVideoSuccess));
 	}
 
 	[Fact]
@@ -246,6 +284,19 @@ public class ParliamentTests : IDisposable
 		Session.Run(0.5f);
 		Assert.True(GameSceneManager.GameIsPlaying);
 	}
+
+	[Fact]
+	public void ClosingThePauseMenuAfterTheEndKeepsTheGameEnded() => WithDuration("0.1", () =>
+	{
+		PlayPastTutorial();
+		Assert.True(Session.RunUntil(() => GameSceneManager.IsGamePlayEnded, 8, Quick));
+		Click("PauseButton");
+		Assert.True(Shown("PauseMenu"));
+		Click("PauseResume");
+		Session.Run(1f);
+		Assert.True(GameSceneManager.IsGamePlayEnded);
+		Assert.False(GameSceneManager.GameIsPlaying);
+	});
 
 	[Fact]
 	public void BreakingNewsComesAfterItsDelayAndThePanelPagesIt()

@@ -92,6 +92,10 @@ public static class Session
 		return condition();
 	}
 
+	/// <summary>Whether a static event still holds a handler of a destroyed object.</summary>
+	public static bool HoldsDestroyed(Delegate handlers) =>
+		handlers != null && Array.Exists(handlers.GetInvocationList(), h => h.Target is UnityEngine.Object o && o == null);
+
 	public static void Run(float seconds, float step = 0.05f)
 	{
 		for (float t = 0; t < seconds; t += step)
