@@ -11,7 +11,7 @@ public static partial class Scenes
 		settings.GameVersionText = Label("GameVersion", screen);
 		settings.SettingsWordText = Label("SettingsWord", screen, "settings");
 		settings.LanguageWordText = Label("LanguageWord", screen, "language");
-		// The volumes go up to 2 (the script sets the range only after showing the stored value).
+		// The volumes go up to 2.
 		settings.SoundValueSlider = Ui<Slider>("SoundSlider", screen);
 		settings.SoundValueSlider.maxValue = 2;
 		settings.MusicValueSlider = Ui<Slider>("MusicSlider", screen);

@@ -44,7 +44,7 @@ public class AnimationPlayerScript : MonoBehaviour {
 		Delay = 0;
 		Play ();
 		// With IsInfinite set and Interval zero, it plays again every frame.
-		if (IsInfinite || Interval > 0) {
+		if (IsInfinite) {
 			StartCoroutine ("PlayAnimationAfterInterval");
 		}
 	}

@@ -45,6 +45,9 @@ public class AudioSourceItem : MonoBehaviour {
 
 	public void Restart () {
 		Source.time = 0f;
+		// Taken as paused at the beginning, so Play starts a stopped or paused source from there.
+		PausedTime = 0f;
+		isTempPaused = true;
 		Play ();
 	}
 

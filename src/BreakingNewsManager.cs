@@ -107,6 +107,14 @@ public class BreakingNewsManager
         if (IDs != null)
         {
             MessagesIdsStorage.Set(IDs).Save();
+            // Messages the server no longer lists leave memory as well.
+            foreach (int id in new List<int>(Messages.Keys))
+            {
+                if (!IDs.Contains(id))
+                {
+                    Messages.Remove(id);
+                }
+            }
         }
 
         if (_Messages != null && _Messages.Count > 0)

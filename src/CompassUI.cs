@@ -61,7 +61,7 @@ public class CompassUI : MonoBehaviour
         x = ViewPortPosition.x * CanvasWidth;
         x -= _Direction.x * Offset;
 
-        y = ViewPortPosition.y * CanvasHeight - (_Direction.y * Offset);
+        y = ViewPortPosition.y * CanvasHeight;
         y -= _Direction.y * Offset;
 
         x = Mathf.Clamp(x, MinLeft, MaxLeft);
@@ -108,6 +108,8 @@ public class CompassUI : MonoBehaviour
         }
         else
         {
+            // Euler angles read back as 0..360, so the target is taken within 180 degrees of them.
+            _Rotation.z = Rect.transform.localEulerAngles.z + Mathf.Repeat(_Rotation.z - Rect.transform.localEulerAngles.z + 180f, 360f) - 180f;
             Rect.transform.localEulerAngles = Vector3.MoveTowards(Rect.transform.localEulerAngles, _Rotation, RotationSpeed * Time.deltaTime);
         }
     }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
@@ -102,7 +103,8 @@ public abstract class Dialog : MonoBehaviour
 
         // Only children re-parented by AddChildToDialog have a recorded parent; any other child is
         // detached to the scene root.
-        foreach (Transform t in Children.transform)
+        // A copy of the list, as re-parenting while enumerating the transform skips children.
+        foreach (Transform t in Children.transform.Cast<Transform>().ToList())
         {
             t.gameObject.SetActive(false);
             if (ChildrenToParentsLU.ContainsKey(t) && ChildrenToParentsLU[t] != null)

@@ -27,8 +27,8 @@ public class DictionaryManager : MonoBehaviour
 			{
 				return DefaultLang;
 			}
-			// A stored string that names no language (none stored, or any string SetLanguage was
-			// given) gives the default one.
+			// A stored string that names no language (none stored, as after loading a save without
+			// one) gives the default one.
 			string lang = CurrentLangStorage.Get();
 			return System.Enum.IsDefined(typeof(Language), lang) ? (Language)System.Enum.Parse(typeof(Language), lang) : DefaultLang;
 		}
@@ -78,9 +78,13 @@ public class DictionaryManager : MonoBehaviour
 		AddLanguage(new DictionaryLanguage_tr());
 	}
 
+	/// A code that names no language is not stored, so the current language stays.
 	public static void SetLanguage(string Lang)
 	{
-		CurrentLangStorage.Set(Lang).Save();
+		if (System.Enum.IsDefined(typeof(Language), Lang))
+		{
+			CurrentLangStorage.Set(Lang).Save();
+		}
 	}
 
 	public static void UpdateValues(Dictionary<string, string> Values, int UpdateTime, int UpdateVersion)

@@ -55,7 +55,7 @@ public class FogCloudsManager : MonoBehaviour
 
 	void ShowCloud(FogCloud Cloud, float xOffset)
 	{
-		Vector3 Pos = new Vector3(Random.Range(0f, Width), 
+		Vector3 Pos = new Vector3(xOffset, 
 			Random.Range(0f, Height), 0f);
 
 		Cloud.Initialize(Pos);

@@ -348,7 +348,8 @@ public class GameInitializer : MonoBehaviour
     }
 
     /// <summary>
-    /// On error the login step is left open, which keeps the loading bar from completing.
+    /// On error the login step is marked done too, so loading still finishes, and a server error
+    /// shows a notification.
     /// </summary>
     void OnLoginWithCustomIdResult(LoginResult result)
     {
@@ -360,7 +361,16 @@ public class GameInitializer : MonoBehaviour
         }
         else
         {
+            GameLoadingProgressManager.ProgressStepIsDone("login");
             Debug.LogWarning("LoginWithCustomId error = " + result.Error + ", retry after 1 second");
+            if(result.Error == Error.InternetConnection)
+            {
+                Dialogs.Notification.SetText(DictionaryManager.Get("no_internet")).SetDuration(5).Show();
+            }
+            else if(result.Error == Error.ServiceNotAvailable)
+            {
+                Dialogs.Notification.SetText(DictionaryManager.Get("server_down")).SetDuration(5).Show();
+            }
         }
     }
 

@@ -113,6 +113,11 @@ public class MyScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 		int VisibleChildrenCount = GetVisibleChildrenCount ();
 		ChildrenPositions = new List<Vector2> ();
 		if (VisibleChildrenCount > 0) {
+			// A recalculation replaces the page buttons made by the last one.
+			foreach (Button page in PagesLU) {
+				Destroy (page.gameObject);
+			}
+			PagesLU.Clear ();
 			float Value = ScrollRect.horizontalNormalizedPosition;
 
 			// Width of Container

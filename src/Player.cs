@@ -73,7 +73,7 @@ public static class Player
             DisplayName = result.DisplayName;
             Avatar = result.Avatar;
             DataStorage.SetInt("Id", Id);
-            DataStorage.SetString("DisplayName", DisplayName);
+            DataStorage.SetString("DisplayName", _DisplayName);
             DataStorage.SetString("Avatar", Avatar);
             DataStorage.Save();
             if (PlayerProfileUI.Instance != null)

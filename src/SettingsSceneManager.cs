@@ -30,6 +30,9 @@ public class SettingsSceneManager : BaseSceneManager
         Instance = this;
         InitialLanguage = DictionaryManager.CurrentLang;
         GameVersionText.text = GeneralSettings.GameVersionLabel;
+        // The range is raised first, so a stored volume above 1 is shown unclamped.
+        SoundValueSlider.maxValue = 2.0f;
+        MusicValueSlider.maxValue = 2.0f;
         if (AudioSourcesManager.Instance != null)
         {
             SoundValueSlider.value = AudioSourcesManager.Instance.SoundsVolume;
@@ -41,9 +44,6 @@ public class SettingsSceneManager : BaseSceneManager
         // code.
         NotificationsToggle.onValueChanged.AddListener(x => { GameManager.NotificationsEnabledSet(x); PermanentObjects.Instance.AudioClips.PlayClickClip(); });
         TutorialsToggle.onValueChanged.AddListener(x => { GameManager.TutorialsEnabledSet(x); PermanentObjects.Instance.AudioClips.PlayClickClip(); });
-        //
-        SoundValueSlider.maxValue = 2.0f;
-        MusicValueSlider.maxValue = 2.0f;
         //
         MusicValueSlider.onValueChanged.AddListener(x => { MusicValueChanged(x); });
         SoundValueSlider.onValueChanged.AddListener(x => { SoundValueChanged(x); });

@@ -13,6 +13,15 @@ public class LocalisationTests
 		Assert.Equal("Yerel sunucudan bir test mesajı", DictionaryManager.Get("test_message", "tr"));
 		Assert.Equal(DictionaryManager.Get("ok", "tr"), DictionaryManager.Get("ok", "xx"));
 		Assert.Equal("", DictionaryManager.Get("no_such_key"));
+		// A code that names no language leaves the chosen one.
+		DictionaryManager.Language lang = DictionaryManager.CurrentLang;
+		try
+		{
+			DictionaryManager.SetLanguage("en");
+			DictionaryManager.SetLanguage("xx");
+			Assert.Equal(DictionaryManager.Language.en, DictionaryManager.CurrentLang);
+		}
+		finally { DictionaryManager.SetLanguage(lang.ToString()); }
 
 		Assert.Equal("ab cd \nef", GameManager.SplitIntoLines("ab cd ef", 3));
 		Assert.Equal("abcdef", GameManager.SplitIntoLines("abcdef", 2));

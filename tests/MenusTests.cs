@@ -163,6 +163,11 @@ public class MenusTests
 		// Four cards of 400 in 800: three stops, one page dot each, buttons at the ends disabled.
 		var snap = Game.Find("Chapters").GetComponent<MyScrollSnap>();
 		Assert.Equal(3, snap.PagesLU.Count);
+		// Calculated again, the stops keep one page dot each.
+		snap.CalculateChildrenPositions();
+		Session.Run(0.05f);
+		Assert.Equal(3, snap.PagesLU.Count);
+		Assert.Equal(3, Game.Find("Paginator").transform.childCount);
 		Assert.False(snap.PrevButton.interactable);
 		Game.Send("NextButton", "onClick", null);
 		Game.Send("NextButton", "onClick", null);
@@ -295,5 +300,14 @@ public class MenusTests
 		AudioSourceItem item = AudioSourcesManager.Instance.PlaySound(clip, 0.5f);
 		Assert.Equal(0.5f * AudioSourcesManager.Instance.SoundsVolume, item.Source.volume, 4);
 		Assert.Null(AudioSourcesManager.Instance.PlaySound(null));
+		// Restart plays a paused or a stopped source from the beginning.
+		Session.Run(0.2f);
+		item.Pause();
+		item.Restart();
+		Assert.True(item.Source.isPlaying);
+		Assert.Equal(0f, item.Source.time, 2);
+		item.Stop();
+		item.Restart();
+		Assert.True(item.Source.isPlaying);
 	}
 }

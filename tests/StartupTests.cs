@@ -27,14 +27,18 @@ public class StartupTests
 
 public class StartCommandTests
 {
-	// The start command as README gives it, with no server listening at the address.
-	[Fact]
-	public void WithTheServerDownTheNoInternetNoticeShowsAndLoadingStillEnds()
+	static int FreePort()
 	{
 		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		l.Start();
 		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
+		return port;
+	}
+
+	// The start command as README gives it, pointed at the port, looking at the screen after 2 s and 8 s.
+	static string Start(int port)
+	{
 		var start = new ProcessStartInfo("dotnet", "\"" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "Host.dll") +
 			"\" --api http://127.0.0.1:" + port + "/api/")
 		{
@@ -50,11 +54,51 @@ public class StartCommandTests
 			host.StandardInput.WriteLine("quit");
 			string output = host.StandardOutput.ReadToEnd();
 			host.WaitForExit();
-			Assert.Contains("error = InternetConnection", output);
-			Assert.Contains("scene: splash", output);
-			Assert.Matches("NotificationMessage: .+", output);
-			// Every step is marked done on an error, so loading still ends in the main scene.
+			return output;
+		}
+	}
+
+	// With no server listening at the address.
+	[Fact]
+	public void WithTheServerDownTheNoInternetNoticeShowsAndLoadingStillEnds()
+	{
+		string output = Start(FreePort());
+		Assert.Contains("error = InternetConnection", output);
+		Assert.Contains("scene: splash", output);
+		Assert.Matches("NotificationMessage: .+", output);
+		// Every step is marked done on an error, so loading still ends in the main scene.
+		Assert.Contains("scene: main", output);
+	}
+
+	// A server that answers the settings and gives every other call an empty reply, the device login too.
+	[Fact]
+	public void ADeviceLoginErrorShowsTheServerDownNoticeAndLoadingStillEnds()
+	{
+		int port = FreePort();
+		var server = new System.Net.HttpListener();
+		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		server.Start();
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			while (server.IsListening)
+			{
+				try
+				{
+					var call = server.GetContext();
+					string reply = call.Request.Url.AbsolutePath.EndsWith("global/settings.php") ? "{\"isError\":false,\"StringValues\":[]}" : "";
+					call.Response.Close(System.Text.Encoding.UTF8.GetBytes(reply), false);
+				}
+				catch (System.Net.HttpListenerException) { }
+				catch (System.ObjectDisposedException) { }
+			}
+		});
+		try
+		{
+			string output = Start(port);
+			Assert.Contains("LoginWithCustomId error = ServiceNotAvailable", output);
+			Assert.Contains("NotificationMessage: Sunucumuzu koruyoruz", output);
 			Assert.Contains("scene: main", output);
 		}
+		finally { server.Close(); }
 	}
 }

@@ -40,6 +40,7 @@ public class SyncTests
 		var lang = DictionaryManager.CurrentLang;
 		var stars = new IntStorageItem("parliament_level_stars");
 		int stars0 = stars.Get();
+		string name = Player.DataStorage.GetString("DisplayName");
 		string fresh = Path.Combine(Path.GetTempPath(), "game-sync-" + Guid.NewGuid().ToString("N"));
 		int loadedVer = -1;
 		Synchronizer.LoadSuccess loaded = v => loadedVer = v;
@@ -68,7 +69,7 @@ public class SyncTests
 			Assert.Equal(2, stars.Get());
 			Assert.Equal(lang, DictionaryManager.CurrentLang);
 			Assert.Equal(Player.Id, Player.DataStorage.GetInt("Id"));
-			Assert.Equal(Player.DisplayName, Player.DataStorage.GetString("DisplayName"));
+			Assert.Equal(name, Player.DataStorage.GetString("DisplayName"));
 			// The version is kept: the load stores the same one the save did.
 			Assert.Equal(savedVer, StorageItemsManager.DataVersion.Get());
 			Assert.Equal(loadedVer + 1, savedVer);
