@@ -93,6 +93,25 @@ public class StoreLibraryTests
 			Assert.Equal(run.Item5, coins.Inventory.GetBalance());
 		}
 		Assert.Equal(4, level.GetTimesCompleted());
+
+		// A run's time is kept as its completion times.
+		level.Start();
+		Session.Run(2.5f);
+		level.End(true);
+		Assert.Equal((2, 2), (level.GetSlowestCompletionTime(), level.GetLastCompletionTime()));
+	}
+
+	[Fact]
+	public void ASequenceRewardGivesItsChildrenInTurn()
+	{
+		Session.Boot();
+		var coins = new VirtualCurrency("lib_sequence_coins");
+		var sequence = new SequenceReward("lib_sequence", new List<Reward> {
+			new VirtualCurrencyReward("lib_sequence_1", coins, 1), new VirtualCurrencyReward("lib_sequence_2", coins, 10) }, false);
+		sequence.Give();
+		sequence.Give();
+		sequence.Give();
+		Assert.Equal(11, coins.Inventory.GetBalance());
 	}
 
 	[Fact]
@@ -136,6 +155,51 @@ public class StoreLibraryTests
 		Assert.True(big.Equip(car));
 		Assert.False(small.IsEquipped(car));
 		Assert.True(big.IsEquipped(car));
+
+		// A category's unequip is kept, as its equip is.
+		Assert.True(helmet.Unequip());
+		var helmetAgain = new Equippable("lib_equip_helmet", false);
+		helmetAgain.SetCategory(new Category("lib_equip_hats", EquipModeType.Category));
+		Assert.False(helmetAgain.IsEquipped());
+	}
+
+	[Fact]
+	public void AnInstanceIsEquippedToOneParentAtATime()
+	{
+		Session.Boot();
+		var wheels = new Equippable("lib_instance_wheels", true);
+		var car = new Equippable("lib_instance_car", false);
+		var van = new Equippable("lib_instance_van", false);
+		var turbo = new UpgradeVG("lib_instance_turbo", false, null);
+		car.DefineSubEquippable(wheels);
+		van.DefineSubEquippable(wheels);
+		car.DefineUpgrade(turbo);
+		car.Give();
+		van.Give();
+		wheels.Give();
+		// Instances dropped by ClearInstances are rebuilt, the new one besides.
+		wheels.ClearInstances();
+		wheels.Give();
+		Assert.Equal(2, wheels.GetInstances().Count);
+
+		var parents = new List<PurchasableVirtualItem>();
+		Events.ItemEquipped seen = (item, parent) => parents.Add(parent);
+		Events.OnItemEquipped += seen;
+		try
+		{
+			EquippableInstance wheel = wheels.GetInstances()[0];
+			Assert.True(wheel.Equip(car));
+			Assert.True(wheel.Equip(van));
+			Assert.False(wheel.IsEquipped(car));
+			Assert.True(wheel.Unequip());
+			Assert.Equal(new PurchasableVirtualItem[] { car, van }, parents);
+		}
+		finally { Events.OnItemEquipped -= seen; }
+
+		// Asking for sub-equippables and upgrades leaves the sub-equippables as they are.
+		Assert.Equal(2, car.GetSubEquippablesAndUpgrades(null).Count);
+		Assert.Equal(2, car.GetSubEquippablesAndUpgrades(null).Count);
+		Assert.False(car.hasSubEquippable(turbo));
 	}
 
 	[Fact]

@@ -89,6 +89,52 @@ public class SyncTests
 	}
 
 	[Fact]
+	public void AChangeSavedWhileASaveIsOnItsWayGoesWithTheNextSave()
+	{
+		Session.Boot();
+		var stars = new IntStorageItem("parliament_level_stars");
+		int stars0 = stars.Get();
+		var sync = new WWWSynchronizer();
+		int saves = 0;
+		Synchronizer.SaveSuccess saved = v => saves++;
+		Synchronizer.OnSaveSuccess += saved;
+		try
+		{
+			stars.Set(stars0 + 1).Save();
+			StorageItemsManager.SaveStackToServer(sync);
+			// A key already sent changes again, and a new one is added.
+			stars.Set(stars0 + 2).Save();
+			new BoolStorageItem("sync.on_the_way").Set(true).Save();
+			Assert.True(Session.RunUntil(() => saves == 1, 10));
+			Assert.Equal(2, StorageItemsManager.SaveStackLength());
+			StorageItemsManager.SaveStackToServer(sync);
+			Assert.True(Session.RunUntil(() => saves == 2, 10));
+			Assert.Equal(0, StorageItemsManager.SaveStackLength());
+		}
+		finally
+		{
+			Synchronizer.OnSaveSuccess -= saved;
+			stars.Set(stars0).Save();
+		}
+	}
+
+	[Fact]
+	public void ALocalLoadWithNoFileFailsAndAListClearedBeforeItIsReadIsCleared()
+	{
+		Session.Boot();
+		Error loadError = Error.None;
+		Synchronizer.LoadError failed = e => loadError = e;
+		Synchronizer.OnLoadError += failed;
+		try { new DummySynchronizer().Load(); }
+		finally { Synchronizer.OnLoadError -= failed; }
+		Assert.Equal(Error.ServiceNotAvailable, loadError);
+
+		new ListStorageItem<string>("sync.list", new System.Collections.Generic.List<string> { "a" }) { PushToStack = false }.Save();
+		new ListStorageItem<string>("sync.list") { PushToStack = false }.Clear();
+		Assert.Equal(0, new ListStorageItem<string>("sync.list").Count);
+	}
+
+	[Fact]
 	public void ServerErrorsComeBackTyped()
 	{
 		Session.Boot();

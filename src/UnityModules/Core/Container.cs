@@ -120,9 +120,8 @@ namespace UnityModules.Core
             var output = new List<T>();
             foreach (var kv in SubContainers)
             {
-                // An entry that is not of type T becomes a null entry in the list rather than
-                // being skipped.
-                output.Add(kv.Value as T);
+                // Entries of other types are skipped.
+                if (kv.Value is T) output.Add(kv.Value as T);
             }
             return output;
         }

@@ -53,6 +53,8 @@ namespace UnityModules.Core
 
         public override PurchasableVirtualItem Give()
         {
+            // Instances dropped by ClearInstances are rebuilt from the balance before it grows.
+            GetInstances();
             PurchasableVirtualItem newItem = base.Give();
             if (HasMultipleInstances)
             {
@@ -303,12 +305,11 @@ namespace UnityModules.Core
         }
 
         /// <summary>
-        /// This appends into the list GetSubEquippables returns. When c is null, that list is
-        /// SubEquippables itself, so the upgrades get added to it permanently.
+        /// A new list, so the upgrades are never added to SubEquippables itself.
         /// </summary>
         public virtual List<Equippable> GetSubEquippablesAndUpgrades(Category c)
         {
-            List<Equippable> li = GetSubEquippables(c);
+            List<Equippable> li = new List<Equippable>(GetSubEquippables(c));
             foreach (UpgradeVG item in GetUpgrades(c))
             {
                 li.Add(item);
@@ -445,13 +446,14 @@ namespace UnityModules.Core
         }
 
         /// <summary>
-        /// Category mode clears the category slot without calling Save, unlike the Equip path.
+        /// Category mode clears and saves the category slot, as the Equip path sets and saves it.
         /// </summary>
         private bool Unequip(string val)
         {
             if (Category != null && Category.GetEquipMode() == EquipModeType.Category)
             {
                 Category.EquipStorage.Set(string.Empty);
+                Category.EquipStorage.Save();
             }
             else
             {

@@ -23,9 +23,10 @@ namespace UnityModules.Core
                 Category.EquipStorage.Set(val);
                 Category.EquipStorage.Save();
             }
+            // An instance has one target, so equipping it to another parent moves it there.
             if (!EquipStorage.Contains(val))
             {
-                EquipStorage.Add(val);
+                EquipStorage.Set(new List<string> { val });
                 EquipStorage.Save();
             }
             return true;
@@ -74,7 +75,7 @@ namespace UnityModules.Core
             // The root is read before validation. With parent null, CanEquip returns false before
             // anything dereferences it.
             Equippable root = GetRoot();
-            Equippable leaveRoot = null;
+            Equippable leaveRoot = parent;
             if (!CanEquip(parent))
             {
                 return false;
@@ -107,8 +108,8 @@ namespace UnityModules.Core
                     UnequipBrothersByParent(parent);
                 }
 
-                // leaveRoot stays null unless the parent is an instance, so the event usually
-                // reports root with the parent's root or with null.
+                // leaveRoot is the parent, or its root when the parent is an instance; equipped to
+                // its own root, the event reports no parent.
                 if (root == leaveRoot)
                 {
                     Core.Events.InvokeItemEquipped(root, null);
@@ -150,7 +151,7 @@ namespace UnityModules.Core
         public override bool IsEquipped()
         {
             // Equipped means exactly one stored target. An instance never holds more than one,
-            // because it is cleared on unequip.
+            // because equipping replaces its target and unequipping clears it.
             if (EquipStorage.Count == 1)
             {
                 return true;

@@ -84,6 +84,9 @@ namespace UnityModules.Core
             // Ending an ended level returns early, so the counters never go up twice.
             if (Status == LevelStatus.Idle || Status == LevelStatus.Ended || Status == LevelStatus.Completed)
                 return;
+            // A run ended while paused leaves out its current pause as well.
+            if (Status == LevelStatus.Paused)
+                TotalPauseTime += Time.realtimeSinceStartup - StartingPauseTime;
             // Both completed and abandoned runs count as played.
             StorageItem.SetInt("played", StorageItem.GetInt("played") + 1);
             if (isCompleted)

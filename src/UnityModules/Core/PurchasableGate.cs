@@ -15,7 +15,8 @@ namespace UnityModules.Core
 
         public override void SubscribeToEvents()
         {
-            // The first purchase of the item opens the gate.
+            // The first purchase of the item opens the gate; a second call does not subscribe twice.
+            PVI.OnItemPurchased -= PVI_OnItemPurchased;
             if (!IsOpen()) PVI.OnItemPurchased += PVI_OnItemPurchased;
         }
 

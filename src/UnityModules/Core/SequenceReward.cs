@@ -6,7 +6,7 @@ namespace UnityModules.Core
 {
     /// <summary>
     /// Gives the first child that is not yet given and can be given; once all are used, it gives
-    /// the last child again.
+    /// the last child again. It can be given while one of its children can, whatever its own count.
     /// </summary>
     public class SequenceReward : Reward
     {
@@ -18,6 +18,15 @@ namespace UnityModules.Core
         {
             Rewards = _Rewards;
             FinalRewardIsRepeatable = _FinalRewardIsRepeatable;
+        }
+
+        public override bool CanGive()
+        {
+            foreach (Reward reward in Rewards)
+            {
+                if (reward.CanGive()) return true;
+            }
+            return false;
         }
 
         public override void Give()

@@ -12,7 +12,8 @@ namespace UnityModules.DB
 	public class DummySynchronizer : Synchronizer {
 
 		public override void Load() {
-			string loadedString = File.ReadAllText(@"D:\test.txt");
+			// No file yet is reported below as a load error.
+			string loadedString = File.Exists(@"D:\test.txt") ? File.ReadAllText(@"D:\test.txt") : null;
 			if(loadedString == null){
 				if(OnLoadError != null){
 					OnLoadError(Error.ServiceNotAvailable);

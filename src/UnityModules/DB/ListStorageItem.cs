@@ -66,6 +66,9 @@ namespace UnityModules.DB
 		}
 
 		public void Clear(){
+			if(Value == null){
+				Value = Get();
+			}
 			Value.Clear();
 			Save();
 		}

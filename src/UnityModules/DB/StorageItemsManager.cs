@@ -38,6 +38,11 @@ namespace UnityModules.DB
 			PushToStack = false
 		};
 
+		/// <summary>
+		/// The payload of the save on its way; its success empties only what it sent.
+		/// </summary>
+		static JSONClass SentStack = new JSONClass();
+
 		public static void AddStorageItem(StorageItem item){
 			StorageItems.Add(item);
 		}
@@ -159,7 +164,9 @@ namespace UnityModules.DB
 			}
 
 			// * Save Changes Stack **********************************************
+			Synchronizer.OnSaveSuccess -= EmptyStacksOnSaveSuccess;
 			Synchronizer.OnSaveSuccess += EmptyStacksOnSaveSuccess;
+			SentStack = StackToSave;
 
 			// The success handler is subscribed before Save so that a synchronizer reporting
 			// success synchronously, like DummySynchronizer, still empties the stacks.
@@ -169,16 +176,27 @@ namespace UnityModules.DB
 
 		/// <summary>
 		/// Unsubscribes itself so each save empties the stacks once; the stored version becomes the
-		/// reported version plus one.
+		/// reported version plus one. A key is emptied only if it was sent and still holds the value
+		/// sent, so a change saved while the save was on its way goes with the next save.
 		/// </summary>
 		public static void EmptyStacksOnSaveSuccess(int Ver){
 			Synchronizer.OnSaveSuccess -= EmptyStacksOnSaveSuccess;
-			IntStackStorage.Clear();
-			FloatStackStorage.Clear();
-			StringStackStorage.Clear();
-			BoolStackStorage.Clear();
+			EmptySent(IntStackStorage, SentStack["int"], (Sent, StoreKey) => Sent.AsInt == IntStorageItem.Get(StoreKey));
+			EmptySent(FloatStackStorage, SentStack["float"], (Sent, StoreKey) => Sent.AsFloat == FloatStorageItem.Get(StoreKey));
+			EmptySent(StringStackStorage, SentStack["string"], (Sent, StoreKey) => (string)Sent == StringStorageItem.Get(StoreKey));
+			EmptySent(BoolStackStorage, SentStack["bool"], (Sent, StoreKey) => Sent.AsBool == BoolStorageItem.Get(StoreKey));
 
 			DataVersion.Set(Ver + 1).Save();
+		}
+
+		static void EmptySent(ListStorageItem<string> Stack, JSONNode Sent, Func<JSONNode, string, bool> Unchanged){
+			List<string> SentKeys = new List<string>(Sent.Keys);
+			foreach(string StoreKey in new List<string>(Stack.Get())){
+				if(SentKeys.Contains(StoreKey) && Unchanged(Sent[StoreKey], StoreKey)){
+					Stack.Remove(StoreKey);
+				}
+			}
+			Stack.Save();
 		}
 
 

@@ -120,11 +120,10 @@ namespace UnityModules.DB
 
                     if (!WrongDataPassed)
                     {
-                        // When a listener is set, the stored version becomes Ver + 1; e.g. a load
-                        // at version 4 stores 5.
+                        // The stored version becomes Ver + 1; e.g. a load at version 4 stores 5.
+                        StorageItemsManager.DataVersion.Set(Ver + 1).Save();
                         if (OnLoadSuccess != null)
                         {
-                            StorageItemsManager.DataVersion.Set(Ver + 1).Save();
                             OnLoadSuccess(Ver);
                         }
                     }

@@ -14,8 +14,7 @@ namespace UnityModules.Network
     {
         private static bool IsInitialized = false;
         /// <summary>
-        /// Keyed by platform type. Initialize() adds Facebook with Dictionary.Add, so a second
-        /// Initialize() call throws on the duplicate key.
+        /// Keyed by platform type. Initialize() adds Facebook once; a second call does nothing.
         /// </summary>
         private static Dictionary<PlatformType, IPlatform> Platforms = new Dictionary<PlatformType,IPlatform>();
 
@@ -51,6 +50,7 @@ namespace UnityModules.Network
 
         public static void Initialize()
         {
+            if (IsInitialized) return;
             // The flag is set before any platform Init runs, so actions are accepted even while a
             // platform is still initializing.
             IsInitialized = true;
@@ -358,6 +358,7 @@ namespace UnityModules.Network
             tex.Apply();
 
             byte[] screenshot = tex.EncodeToPNG();
+            UnityEngine.Object.Destroy(tex);
 
             IPlatform Platform = Platforms[Type];
 
