@@ -69,9 +69,9 @@ public class Vehicle : MonoBehaviour
         OnVehicleToolCollision += OnVehicleToolCollisionMethod;
         if (VehcicleBody != null)
         {
-            // sharedMaterial is the asset material, so texture and emission changes here show on
-            // every renderer that uses it. Reset has to restore it.
-            VehicleBodyMaterial = VehcicleBody.GetComponent<Renderer>().sharedMaterial;
+            // material is this renderer's own copy, so texture and emission changes show on this
+            // vehicle alone. Reset has to restore it for the next use from the pool.
+            VehicleBodyMaterial = VehcicleBody.GetComponent<Renderer>().material;
             if (VehicleBodyMaterial != null)
             {
                 MainTexture = VehicleBodyMaterial.mainTexture;
@@ -394,10 +394,10 @@ public class Vehicle : MonoBehaviour
             }
             else
             {
-                // While stopped or pushed, the target speed follows the measured X velocity so
-                // that speeding up again starts from the current speed. The clamp at 0 drops any
-                // backward motion.
-                DestinationSpeed = Velocity.x;
+                // While stopped or pushed, the target speed follows the measured velocity along
+                // the drive direction so that speeding up again starts from the current speed. The
+                // clamp at 0 drops any backward motion.
+                DestinationSpeed = Direction == DriveDirection.Negative ? -Velocity.x : Velocity.x;
                 DestinationSpeed = Mathf.Clamp(DestinationSpeed, 0, MaxSpeed);
             }
             // Position change times 50 gives units per second only while the fixed timestep is

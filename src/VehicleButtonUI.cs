@@ -24,7 +24,7 @@ public class VehicleButtonUI : GameButtonUI
 
 	void OnWaitingTimeEndedCall(GameButtonUI ButtonUI)
 	{
-		OnWaitingTimeEnded -= OnWaitingTimeEnded;
+		OnWaitingTimeEnded -= OnWaitingTimeEndedCall;
 
 		// The button comes back only if calling is still allowed for all vehicles.
 		if (VehiclesManager.Instance.CanCallCar)

@@ -33,7 +33,7 @@ public class VehicleToolButtonUI : GameButtonUI
 	}
 	void OnWaitingTimeEndedCall(GameButtonUI ButtonUI)
 	{
-		OnWaitingTimeEnded -= OnWaitingTimeEnded;
+		OnWaitingTimeEnded -= OnWaitingTimeEndedCall;
 		// Same limit of 3 active tools as VehiclesToolsManager.
 		if(VehiclesToolsManager.CurrentActiveTools < 3)
 			ButtonUI.Button.interactable = true;

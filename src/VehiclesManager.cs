@@ -337,13 +337,15 @@ public class VehiclesManager : MonoBehaviour
 	}
 
 
+	// One generator for all picks: time-seeded ones made within one clock tick would repeat a value.
+	static readonly System.Random random = new System.Random();
+
 	/// <summary>
 	/// Picks a model at random from Definition.Models, so Models must not be empty and each model
 	/// must have a pool entry.
 	/// </summary>
 	public Vehicle GetVehicleFromPool(VehicleDefinition Definition,VehicleType Type)
 	{
-        System.Random random = new System.Random();
         string vehcileName = Definition.Models[random.Next(Definition.Models.Count)];
         Vehicle vehcile = GetVehicleFromPool_private(vehcileName, Type);
         if (Type == VehicleType.Enemy)

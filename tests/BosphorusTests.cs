@@ -138,6 +138,37 @@ public class BosphorusTests : IDisposable
 		Assert.Equal(0, VehiclesToolsManager.CurrentActiveTools);
 	}
 
+	// The end of a dropped tool's cooldown takes off the button's own handler and no other.
+	[Fact]
+	public void ToolCooldownEndKeepsOtherListeners()
+	{
+		Play();
+		GameButtonUI button = ToolDef("Wheel").UIButton;
+		int heard = 0;
+		button.OnWaitingTimeEnded += b => heard++;
+		DropWheel(Points.Lanes[0].position);
+		Session.Run(1.2f);
+		DropWheel(Points.Lanes[0].position + new Vector3(20, 0, 0));
+		Session.Run(1.2f);
+		Assert.Equal(2, heard);
+	}
+
+	// Damage textures change this vehicle's own material, not the one its model shares.
+	[Fact]
+	public void DamageTexturesShowOnlyOnTheHitVehicle()
+	{
+		Session.Load("Bosphorous");
+		Vehicle hit = VehiclesManager.Instance.VehiclesPoolLU["Tank"][0], other = VehiclesManager.Instance.VehiclesPoolLU["Tank"][1];
+		Func<Vehicle, Material> body = v => v.VehcicleBody.GetComponent<Renderer>().sharedMaterial;
+		hit.Enable(false);
+		hit.Health.ItemIsHit(300);
+		Assert.Same(hit.PartlyDestroyedTexture, body(hit).mainTexture);
+		Assert.NotSame(hit.PartlyDestroyedTexture, body(other).mainTexture);
+		hit.Health.ItemIsHit(300);
+		Assert.Same(hit.DestroyedTexture, body(hit).mainTexture);
+		Assert.NotSame(hit.DestroyedTexture, body(other).mainTexture);
+	}
+
 	[Fact]
 	public void AddedPowerBringsTheCrowdIgnitesToolsAndStrengthensRevs()
 	{
