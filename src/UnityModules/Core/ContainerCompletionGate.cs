@@ -20,7 +20,8 @@ namespace UnityModules.Core
         public override void SubscribeToEvents()
         {
             // A gate that is already open does not subscribe, which keeps a stored open state from
-            // opening it again.
+            // opening it again. A second call does not subscribe twice.
+            Container.OnContainerCompleted -= OnContainerCompleted;
             if (!IsOpen()) Container.OnContainerCompleted += OnContainerCompleted;
         }
         public override void UnsubscribeFromEvents()

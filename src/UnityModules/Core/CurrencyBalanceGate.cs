@@ -17,7 +17,9 @@ namespace UnityModules.Core
 
         public override void SubscribeToEvents()
         {
-            // Listens to balance changes only while closed; ForceOpen removes the handler.
+            // Listens to balance changes only while closed, once however often it is called; ForceOpen
+            // removes the handler.
+            Currency.Inventory.OnBalanceChanged -= OnBalanceChanged;
             if (!IsOpen()) Currency.Inventory.OnBalanceChanged += OnBalanceChanged;
         }
         public override void UnsubscribeFromEvents()

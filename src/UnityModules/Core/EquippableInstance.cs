@@ -165,7 +165,7 @@ namespace UnityModules.Core
             {
                 return false;
             }
-            // Clear is not followed by Save here.
+            // Clear saves the emptied list itself.
             EquipStorage.Clear();
             return true;
         }

@@ -104,6 +104,7 @@ namespace UnityModules.Core
             {                
                 foreach (Gate subGate in Gates)
                 {
+                    subGate.OnGateOpened -= SubGateHasBeenOpened;
                     subGate.OnGateOpened += SubGateHasBeenOpened;
                 }
             }
@@ -147,6 +148,7 @@ namespace UnityModules.Core
             {
                 foreach (Gate subGate in Gates)
                 {
+                    subGate.OnGateOpened -= SubGateHasBeenOpened;
                     subGate.OnGateOpened += SubGateHasBeenOpened;
                 }
             }

@@ -20,6 +20,7 @@ namespace UnityModules.Core
 
         public override void SubscribeToEvents()
         {
+            Score.OnScoreNewRecord -= OnScoreNewRecord;
             if (!IsOpen()) Score.OnScoreNewRecord += OnScoreNewRecord;
         }
         public override void UnsubscribeFromEvents()
