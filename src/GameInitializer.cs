@@ -327,14 +327,22 @@ public class GameInitializer : MonoBehaviour
         {
             GameLoadingProgressManager.ProgressStepIsDone("login");
             Debug.LogWarning("OnGetGlobalSettingsResult error = " + result.Error + ", retry after 1 second");
-            if(result.Error == Error.InternetConnection)
-            {
-                Dialogs.Notification.SetText(DictionaryManager.Get("no_internet")).SetDuration(5).Show();
-            }
-            else if(result.Error == Error.ServiceNotAvailable)
-            {
-                Dialogs.Notification.SetText(DictionaryManager.Get("server_down")).SetDuration(5).Show();
-            }
+            ShowErrorNotification(result.Error);
+        }
+    }
+
+    /// <summary>
+    /// A lost connection or a server under maintenance is told to the player; other errors are not.
+    /// </summary>
+    void ShowErrorNotification(Error error)
+    {
+        if(error == Error.InternetConnection)
+        {
+            Dialogs.Notification.SetText(DictionaryManager.Get("no_internet")).SetDuration(5).Show();
+        }
+        else if(error == Error.ServiceNotAvailable)
+        {
+            Dialogs.Notification.SetText(DictionaryManager.Get("server_down")).SetDuration(5).Show();
         }
     }
 
@@ -363,14 +371,7 @@ public class GameInitializer : MonoBehaviour
         {
             GameLoadingProgressManager.ProgressStepIsDone("login");
             Debug.LogWarning("LoginWithCustomId error = " + result.Error + ", retry after 1 second");
-            if(result.Error == Error.InternetConnection)
-            {
-                Dialogs.Notification.SetText(DictionaryManager.Get("no_internet")).SetDuration(5).Show();
-            }
-            else if(result.Error == Error.ServiceNotAvailable)
-            {
-                Dialogs.Notification.SetText(DictionaryManager.Get("server_down")).SetDuration(5).Show();
-            }
+            ShowErrorNotification(result.Error);
         }
     }
 
