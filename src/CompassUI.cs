@@ -109,7 +109,7 @@ public class CompassUI : MonoBehaviour
         else
         {
             // Euler angles read back as 0..360, so the target is taken within 180 degrees of them.
-            _Rotation.z = Rect.transform.localEulerAngles.z + Mathf.Repeat(_Rotation.z - Rect.transform.localEulerAngles.z + 180f, 360f) - 180f;
+            _Rotation.z = Rect.transform.localEulerAngles.z + Mathf.DeltaAngle(Rect.transform.localEulerAngles.z, _Rotation.z);
             Rect.transform.localEulerAngles = Vector3.MoveTowards(Rect.transform.localEulerAngles, _Rotation, RotationSpeed * Time.deltaTime);
         }
     }

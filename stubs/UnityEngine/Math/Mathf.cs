@@ -30,6 +30,8 @@ namespace UnityEngine
 		}
 
 		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
+		// The shortest turn from current to target, between -180 and 180 degrees.
+		public static float DeltaAngle(float current, float target) => Repeat(target - current + 180f, 360f) - 180f;
 
 		public static float PingPong(float t, float length)
 		{
