@@ -24,14 +24,14 @@ namespace UnityModules.Core
         protected void StoreAsGiven()
         {
             Debug.Log("Reward `" + Name + "` is given");
-            StorageItem.Set((int)StorageItem.Get() + 1);
+            StorageItem.Set(StorageItem.Get() + 1);
             StorageItem.Save();
         }
 
         public virtual bool CanGive()
         {
             // A stored count of 0 with AnyTimeOnce means the reward can be given.
-            bool canGive = Schedule.Check((int)StorageItem.Get());
+            bool canGive = Schedule.Check(StorageItem.Get());
             if (!canGive)
             {
                 Debug.Log("Reward `" + Name + "` can not be given");
