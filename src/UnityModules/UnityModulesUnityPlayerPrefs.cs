@@ -10,8 +10,8 @@ namespace UnityModules{
 		protected override bool _GetBool(string key)
 		{
 			// Any nonzero int reads as true; a missing key reads as 0 and so as false.
-			int GetBool = UnityEngine.PlayerPrefs.GetInt (key);
-			if(GetBool == 0){
+			int storedValue = UnityEngine.PlayerPrefs.GetInt (key);
+			if(storedValue == 0){
 				return false;
 			}
 			return true;

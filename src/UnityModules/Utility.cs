@@ -8,8 +8,8 @@ namespace UnityModules{
 		/// Whole seconds since the Unix epoch; the cast drops the fraction.
 		/// </summary>
 		public static int GetTimeStamp(){
-            DateTime Time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-			return (int) (System.DateTime.UtcNow - Time).TotalSeconds;
+            DateTime epochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			return (int) (System.DateTime.UtcNow - epochStart).TotalSeconds;
 		}
 
 		public static string GetOSName(){

@@ -201,12 +201,12 @@ namespace UnityModules.Core
                 }
 
                 // The event fires only after a successful equip, unlike the parentless path.
-                bool va = Equip(parent.GetName());
-                if (va)
+                bool equipped = Equip(parent.GetName());
+                if (equipped)
                 {
                     Core.Events.InvokeItemEquipped(this, parent);
                 }
-                return va;
+                return equipped;
             }
         }
 

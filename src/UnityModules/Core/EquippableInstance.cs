@@ -75,7 +75,7 @@ namespace UnityModules.Core
             // The root is read before validation. With parent null, CanEquip returns false before
             // anything dereferences it.
             Equippable root = GetRoot();
-            Equippable leaveRoot = parent;
+            Equippable parentRoot = parent;
             if (!CanEquip(parent))
             {
                 return false;
@@ -86,17 +86,17 @@ namespace UnityModules.Core
                 // instance's root, the owning Equippable.
                 if (parent != null && parent is EquippableInstance)
                 {
-                    leaveRoot = parent.ParentEquippables.First();
+                    parentRoot = parent.ParentEquippables.First();
                     if (root is UpgradeVG)
                     {
-                        if (!leaveRoot.hasUpgrade(root as UpgradeVG))
+                        if (!parentRoot.hasUpgrade(root as UpgradeVG))
                         {
                             Debug.LogWarning("Forbidden equipment, Tried to equip the upgrade `" + GetName() +
                                 "` to `" + parent.GetName() + "` which is not allowed;");
                             return false;
                         }
                     }
-                    else if (!leaveRoot.hasSubEquippable(root))
+                    else if (!parentRoot.hasSubEquippable(root))
                     {
                         Debug.LogWarning("Forbidden equipment, Tried to equip `" + GetName() +
                             "` to `" + parent.GetName() + "` which is not allowed;");
@@ -108,16 +108,16 @@ namespace UnityModules.Core
                     UnequipBrothersByParent(parent);
                 }
 
-                // leaveRoot is the parent, or its root when the parent is an instance; equipped to
+                // parentRoot is the parent, or its root when the parent is an instance; equipped to
                 // its own root, the event reports no parent.
-                if (root == leaveRoot)
+                if (root == parentRoot)
                 {
                     Core.Events.InvokeItemEquipped(root, null);
                 }
                 else
                 {
 
-                    Core.Events.InvokeItemEquipped(root, leaveRoot);
+                    Core.Events.InvokeItemEquipped(root, parentRoot);
                 }
 
                 return Equip(parent.GetName());

@@ -35,7 +35,7 @@ namespace UnityModules.Core
                 Debug.LogWarning("Tried to set the balance to `" + val + "` which is not allowed");
                 return;
             }
-            int Amount = GetBalance();
+            int PreviousBalance = GetBalance();
             StorageItem.Set(val);
             // The balance is saved before any event fires, so listeners that read it see the
             // stored value.
@@ -43,9 +43,9 @@ namespace UnityModules.Core
 
             // The delta is signed. Going from 5 to 3 reports -2, and the global event fires before
             // the per-item one.
-            Events.InvokeBalanceChanged(this, val - Amount);
+            Events.InvokeBalanceChanged(this, val - PreviousBalance);
 
-            if (OnBalanceChanged != null) OnBalanceChanged(this, val - Amount);
+            if (OnBalanceChanged != null) OnBalanceChanged(this, val - PreviousBalance);
         }
 
         public void Increase()

@@ -129,7 +129,7 @@ namespace UnityModules.Core
             }
             // Start does not clear the pause total, so it is cleared here to keep it from carrying
             // into the next run.
-            ResetLevelStatus();
+            ResetPauseTime();
         }
         public void End()
         {
@@ -150,7 +150,7 @@ namespace UnityModules.Core
             End(_IsCompleted);
         }
 
-        private void ResetLevelStatus()
+        private void ResetPauseTime()
         {
             TotalPauseTime = 0f;
         }

@@ -21,20 +21,20 @@ namespace UnityModules.Core
         {
             if (!CanGive()) return;
 
-            List<Reward> Rewards2 = new List<Reward>();
+            List<Reward> GivableRewards = new List<Reward>();
 
             foreach (Reward reward in Rewards)
             {
-                if (reward.CanGive()) Rewards2.Add(reward);
+                if (reward.CanGive()) GivableRewards.Add(reward);
             }
 
-            if (Rewards2.Count == 0) return;
+            if (GivableRewards.Count == 0) return;
 
             // A new Random each call; calls close together may get the same seed.
             System.Random rnd = new System.Random();
-            int random = rnd.Next(Rewards2.Count);
+            int random = rnd.Next(GivableRewards.Count);
 
-            Reward rewardToGive = Rewards2[random];
+            Reward rewardToGive = GivableRewards[random];
             rewardToGive.Give();
             StoreAsGiven();
         }
