@@ -286,7 +286,6 @@ namespace UnityModules.Network
 
             IPlatform Platform = Platforms[Type];
 
-            // ShareStroy is the platform method's name as it stands.
             Platform.ShareStroy(to, link, linkName, linkCaption, linkDescription, picture,
             () => //request sent
             {
