@@ -175,9 +175,8 @@ public class GameManager : MonoBehaviour {
         yield return www;
         if (string.IsNullOrEmpty(www.error) && www.texture != null)
         {
-            Sprite sprite = new Sprite();
             // A zero pivot puts the sprite's origin at its bottom-left corner.
-            sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
            imageObject.sprite = sprite;
             // Resets any tint so the downloaded texture shows in its own colours.
             imageObject.color = Color.white;

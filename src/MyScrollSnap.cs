@@ -153,7 +153,7 @@ public class MyScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 				ChildrenPositions.Add (ContentObject.localPosition - new Vector3 (i * JumpWidthOffset, 0f));
 				// Create one title for each page
 				if (PaginatorGameObject && PaginatorItem) {
-					Button go = Instantiate (PaginatorItem, PaginatorGameObject.transform) as Button;
+					Button go = Instantiate (PaginatorItem, PaginatorGameObject.transform);
 					go.gameObject.SetActive (true);
 					go.interactable = false;
 					RectTransform goTransform = go.GetComponent<RectTransform> ();

@@ -13,9 +13,8 @@ public class SpritesManager : MonoBehaviour {
 	{
 		if (!SpritesLU.ContainsKey(v))
 		{
-			Sprite sprite = new Sprite();
 			// cutting the image pixels, was not giving expected results, so bypassing the cutting by setting the width nad height instead
-			sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.zero);
+			Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.zero);
 			SpritesLU[v] = sprite;
 		}
 		return SpritesLU[v];

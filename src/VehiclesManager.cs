@@ -401,7 +401,7 @@ public class VehiclesManager : MonoBehaviour
 		Rigidbody rb = vehicleWrapper.AddComponent<Rigidbody>();
 		rb.useGravity = false;
 		rb.drag = VehicleDef.Drag;
-		rb.mass = (float)VehicleDef.Mass;
+		rb.mass = VehicleDef.Mass;
 		rb.interpolation = RigidbodyInterpolation.Interpolate;
 		// The vehicle can move only along X. Gravity is off and rotation is frozen.
 		rb.constraints = RigidbodyConstraints.FreezePositionY|RigidbodyConstraints.FreezePositionZ|RigidbodyConstraints.FreezeRotation;

@@ -140,7 +140,7 @@ public class VehiclesToolsManager : MonoBehaviour {
 		Rigidbody rb = VehicleToolWrapper.AddComponent<Rigidbody>();
 		rb.useGravity = false;
 		rb.drag = 1;
-		rb.mass = (float)VehicleTToolDef.Mass;
+		rb.mass = VehicleTToolDef.Mass;
 		// Kinematic, so collisions never push it. Drag is fixed at 1 rather than taken from the
 		// definition.
 		rb.isKinematic = true;
