@@ -53,7 +53,7 @@ public class FailedCoupStoreManager
     public static void InitLevelUp()
     {
         Points = new VirtualCurrency("points");
-		Points.Inventory.OnBalanceChanged += new Events.BalanceChanged(PointsBalanceChanged);
+		Points.Inventory.OnBalanceChanged += PointsBalanceChanged;
 
 		AddedPower = new VirtualCurrency("added_power");
 	}

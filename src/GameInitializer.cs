@@ -154,8 +154,8 @@ public class GameInitializer : MonoBehaviour
     {
         if(GameManager.IsFirstRun)
         {
-            UnityModules.DB.Synchronizer.OnLoadError += new UnityModules.DB.Synchronizer.LoadError(OnFirstRunLoadError);
-            UnityModules.DB.Synchronizer.OnLoadSuccess += new UnityModules.DB.Synchronizer.LoadSuccess(OnFirstRunLoadSuccess);
+            UnityModules.DB.Synchronizer.OnLoadError += OnFirstRunLoadError;
+            UnityModules.DB.Synchronizer.OnLoadSuccess += OnFirstRunLoadSuccess;
 
             StatusLoaderManager.LoadStatusFromServer();
         }
@@ -167,8 +167,8 @@ public class GameInitializer : MonoBehaviour
 
     void OnFirstRunLoadSuccess(int Ver)
     {
-        UnityModules.DB.Synchronizer.OnLoadError -= new UnityModules.DB.Synchronizer.LoadError(OnFirstRunLoadError);
-        UnityModules.DB.Synchronizer.OnLoadSuccess -= new UnityModules.DB.Synchronizer.LoadSuccess(OnFirstRunLoadSuccess);
+        UnityModules.DB.Synchronizer.OnLoadError -= OnFirstRunLoadError;
+        UnityModules.DB.Synchronizer.OnLoadSuccess -= OnFirstRunLoadSuccess;
         GameLoadingProgressManager.ProgressStepIsDone("first_run_load");
     }
 
@@ -183,8 +183,8 @@ public class GameInitializer : MonoBehaviour
         // removed.
         if(error == Error.MissingData)
         {
-            UnityModules.DB.Synchronizer.OnLoadError -= new UnityModules.DB.Synchronizer.LoadError(OnFirstRunLoadError);
-            UnityModules.DB.Synchronizer.OnLoadSuccess -= new UnityModules.DB.Synchronizer.LoadSuccess(OnFirstRunLoadSuccess);
+            UnityModules.DB.Synchronizer.OnLoadError -= OnFirstRunLoadError;
+            UnityModules.DB.Synchronizer.OnLoadSuccess -= OnFirstRunLoadSuccess;
         }
         else
         {
