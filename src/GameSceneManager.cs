@@ -246,8 +246,6 @@ public class GameSceneManager : MonoBehaviour
 		Debug.Log("RewardedAdCanceled");
 	}
 
-	static Dialog.OnDialogAction ec;
-
 	protected void OnBreakingNewsMessageShown (BreakingNewsMessage Message)
 	{
 		NewsTV.ChannelLogo.sprite = Message.Channel.GetSprite();

@@ -281,7 +281,6 @@ public class VehiclesToolsManager : MonoBehaviour {
 
 	public VehicleTool GetVehicleToolFromPool(VehicleToolDefinition Definition)
 	{
-		System.Random random = new System.Random();
 		string vehcileName = Definition.Name;
 		VehicleTool vehcile = GetVehicleToolFromPool_private(vehcileName);
 
