@@ -71,10 +71,10 @@ public class AudioSourcesManager : MonoBehaviour
         go.name = "AudioSource";
 
         go.transform.SetParent(this.gameObject.transform);
-        var audioSources = go.AddComponent<AudioSource>();
-        audioSources.playOnAwake = false;
+        var audioSource = go.AddComponent<AudioSource>();
+        audioSource.playOnAwake = false;
         var audioSourceItem = go.AddComponent<AudioSourceItem>();
-        audioSourceItem.Source = audioSources;
+        audioSourceItem.Source = audioSource;
 
         return audioSourceItem;
     }

@@ -60,8 +60,8 @@ public class BridgesRevVehicle : MonoBehaviour {
 	/// <summary>
 	/// It waits first, so the first award comes one interval after Enable.
 	/// </summary>
-	IEnumerator GiveAddedPointsEachWhile(int v){
-		yield return new WaitForSeconds(v);
+	IEnumerator GiveAddedPointsEachWhile(int Interval){
+		yield return new WaitForSeconds(Interval);
 		int toAddPoints = Vehicle.Definition.AddedPowerEachWhile;
 		if(Vehicle.GainedPointsText != null){
 			Vehicle.GainedPointsText.text = toAddPoints.ToString();

@@ -25,28 +25,28 @@ public class FailedCoupStoreManager
     /// </summary>
     public static void InitStore()
     {
-        Category P = new Category("Packs", EquipModeType.Manual);
+        Category Packs = new Category("Packs", EquipModeType.Manual);
 
         VirtualCurrencyPack cp0 = new VirtualCurrencyPack("package1", Points, 500);
-        cp0.SetCategory(P);
+        cp0.SetCategory(Packs);
 		cp0.AddPrice(1.99f);
 
         VirtualCurrencyPack cp1 = new VirtualCurrencyPack("package2", Points, 1500);
-        cp1.SetCategory(P);
+        cp1.SetCategory(Packs);
         cp1.AddPrice(2.99f);
 
         VirtualCurrencyPack cp2 = new VirtualCurrencyPack("package3", Points, 3000);
-        cp2.SetCategory(P);
+        cp2.SetCategory(Packs);
         cp2.AddPrice(3.99f);
 
         VirtualCurrencyPack cp3 = new VirtualCurrencyPack("package4", Points, 6000);
-        cp3.SetCategory(P);
+        cp3.SetCategory(Packs);
 		cp3.AddPrice(4.99f);
 
 		// The last pack gives the same 6000 points as package4 but is bought once only, as a
 		// non-consumable.
 		VirtualCurrencyPack cp4 = new VirtualCurrencyPack("package5_no_ads", Points, 6000);
-		cp4.SetCategory(P);
+		cp4.SetCategory(Packs);
 		cp4.AddPrice(5.99f, UnityModulesIAPProductType.Nonconsumable);
 	}
 

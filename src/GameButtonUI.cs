@@ -70,11 +70,11 @@ public class GameButtonUI : MonoBehaviour {
         this.gameObject.SetActive(false);
     }
 
-    internal void AnimateButtonShift(float Amount, string position)
+    internal void AnimateButtonShift(float Amount, string Direction)
     {
-        StartCoroutine(  AnimateButtonShiftCoroutine(Amount, position));
+        StartCoroutine(  AnimateButtonShiftCoroutine(Amount, Direction));
     }
-    IEnumerator AnimateButtonShiftCoroutine(float Amount, string position)
+    IEnumerator AnimateButtonShiftCoroutine(float Amount, string Direction)
     {
         float Shifted = 0;
         while (true)
@@ -87,11 +87,11 @@ public class GameButtonUI : MonoBehaviour {
                 toShift = toShift + remains;
 
             // Only "+x" and "+y" move the rect; any other value runs the loop without moving it.
-            if (position == "+x")
+            if (Direction == "+x")
             {
                 Rect.anchoredPosition = new Vector2(Rect.anchoredPosition.x + toShift, Rect.anchoredPosition.y);
             }
-            else if (position == "+y")
+            else if (Direction == "+y")
             {
                 Rect.anchoredPosition = new Vector2(Rect.anchoredPosition.x , Rect.anchoredPosition.y+toShift);
 

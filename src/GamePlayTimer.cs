@@ -103,9 +103,9 @@ public class GamePlayTimer : MonoBehaviour {
         }
     }
 
-    IEnumerator ResumeAfterWhile(float v)
+    IEnumerator ResumeAfterWhile(float Delay)
     {
-        yield return new WaitForSeconds(v);
+        yield return new WaitForSeconds(Delay);
         Resume();
     }
 

@@ -385,10 +385,10 @@ public class ParliamentHitPoint : MonoBehaviour
     /// </summary>
     internal void ClickedToHeal()
     {
-        var point = ParticleSystemManager.Instance.GetParticles("Magic");
-        point.transform.position = Trigger.transform.position + ParticlesOffset;
-        point.gameObject.SetActive(true);
-        point.Play();
+        var magic = ParticleSystemManager.Instance.GetParticles("Magic");
+        magic.transform.position = Trigger.transform.position + ParticlesOffset;
+        magic.gameObject.SetActive(true);
+        magic.Play();
 
         if (Health != null && Health.CanHeal())
         {

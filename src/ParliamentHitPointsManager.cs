@@ -67,12 +67,12 @@ public class ParliamentHitPointsManager : MonoBehaviour
     public ParliamentHitPoint GetRandomPoint()
     {
         // Points hit recently are excluded; null is returned when every point is excluded.
-        var m = HitPoints.Except(LastHitPoints).ToList();
-        if(m.Count == 0)
+        var candidates = HitPoints.Except(LastHitPoints).ToList();
+        if(candidates.Count == 0)
         {
             return null;
         }
-        return m[Random.Range(0, m.Count)];
+        return candidates[Random.Range(0, candidates.Count)];
     }
 
     public void TriggerOnSomePointIsHit(ParliamentHitPoint HitPoint)

@@ -9,14 +9,14 @@ public class SpritesManager : MonoBehaviour {
 	/// </summary>
 	static Dictionary<string, Sprite> SpritesLU = new Dictionary<string, Sprite>();
 
-	internal static Sprite GetSprite(string v, Texture2D tex)
+	internal static Sprite GetSprite(string key, Texture2D tex)
 	{
-		if (!SpritesLU.ContainsKey(v))
+		if (!SpritesLU.ContainsKey(key))
 		{
 			// cutting the image pixels, was not giving expected results, so bypassing the cutting by setting the width nad height instead
 			Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.zero);
-			SpritesLU[v] = sprite;
+			SpritesLU[key] = sprite;
 		}
-		return SpritesLU[v];
+		return SpritesLU[key];
 	}
 }

@@ -287,9 +287,9 @@ public class Vehicle : MonoBehaviour
         }
     }
 
-    IEnumerator DisableColliderAfterWhile(float v)
+    IEnumerator DisableColliderAfterWhile(float Delay)
     {
-        yield return new WaitForSeconds(v);
+        yield return new WaitForSeconds(Delay);
         Collider.enabled = false;
     }
     private void EnableCanvas()

@@ -441,16 +441,16 @@ public class VehiclesManager : MonoBehaviour
 		}
 
         // Looped 3D engine sound with no doppler. It fades between 30 and 300 units away.
-        AudioSource a = vehicleWrapper.AddComponent<AudioSource>();
-        a.loop = true;
-        a.playOnAwake = false;
-        a.clip = VehiclesManager.Instance.DefaultDriveSound;
-        a.spatialBlend = 1f;
-        a.dopplerLevel = 0;
-        a.volume = 0.1f;
-        a.maxDistance = 300;
-        a.minDistance = 30;
-        vehicleComponent.DriveAudioSource = a;
+        AudioSource driveAudioSource = vehicleWrapper.AddComponent<AudioSource>();
+        driveAudioSource.loop = true;
+        driveAudioSource.playOnAwake = false;
+        driveAudioSource.clip = VehiclesManager.Instance.DefaultDriveSound;
+        driveAudioSource.spatialBlend = 1f;
+        driveAudioSource.dopplerLevel = 0;
+        driveAudioSource.volume = 0.1f;
+        driveAudioSource.maxDistance = 300;
+        driveAudioSource.minDistance = 30;
+        vehicleComponent.DriveAudioSource = driveAudioSource;
 
 		return vehicleComponent;
 	}
