@@ -58,6 +58,8 @@ public class ContinueUI : MonoBehaviour
     {
         if (IsRewardedAdReady())
         {
+            // Removing before adding keeps one handler after a skipped ad, so OnDisable removes it.
+            AdsManager.OnRewardedVideoSuccess -= OnRewardedVideoSuccess;
             AdsManager.OnRewardedVideoSuccess += OnRewardedVideoSuccess;
             AdsManager.ShowRewardedAd();
         }
