@@ -60,6 +60,9 @@ public class SyncTests
 			// Another device: an empty prefs folder, the same player signed in.
 			Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", fresh);
 			Assert.Equal(0, IntStorageItem.Get("parliament_level_stars"));
+			// Changes still queued when the load replaces the data.
+			stars.Set(1).Save();
+			audio.SoundVolumeStorage.Set(0.5f).Save();
 			Synchronizer.OnLoadSuccess += loaded;
 			StatusLoaderManager.LoadStatusFromServer();
 			Assert.True(Session.RunUntil(() => loadedVer >= 0, 10));
@@ -73,7 +76,9 @@ public class SyncTests
 			// The version is kept: the load stores the same one the save did.
 			Assert.Equal(savedVer, StorageItemsManager.DataVersion.Get());
 			Assert.Equal(loadedVer + 1, savedVer);
-			Assert.Equal(0, StorageItemsManager.SaveStackLength());
+			// The load empties the queue, and a key changed again after it is queued anew.
+			stars.Set(3).Save();
+			Assert.Equal(1, StorageItemsManager.SaveStackLength());
 		}
 		finally
 		{

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace UnityModules.DB
 {
 	/// <summary>
-	/// A list stored as one JSON string under Name; it is loaded lazily on first use, and changes
-	/// stay in memory until Save.
+	/// A list stored as one JSON string under Name; it is loaded lazily on first use and again after
+	/// Remove, and changes stay in memory until Save.
 	/// </summary>
 	[System.Serializable]
 	public class ListStorageItem<T> : StorageItem {
@@ -26,7 +26,7 @@ namespace UnityModules.DB
 
 		public  int Count{
 			get{
-				if(Value == null){
+				if(!CheckedInLocalStorage){
 					Value = Get();
 				}
 				return Value.Count;
@@ -42,7 +42,7 @@ namespace UnityModules.DB
 		}
 
 		public void Add(T val){
-			if(Value == null){
+			if(!CheckedInLocalStorage){
 				Value = Get();
 			}
 
@@ -50,7 +50,7 @@ namespace UnityModules.DB
 		}
 
 		public void Remove(T val){
-			if(Value == null){
+			if(!CheckedInLocalStorage){
 				Value = Get();
 			}
 
@@ -58,7 +58,7 @@ namespace UnityModules.DB
 		}
 
 		public void RemoveAt(int index){
-			if(Value == null){
+			if(!CheckedInLocalStorage){
 				Value = Get();
 			}
 
@@ -66,7 +66,7 @@ namespace UnityModules.DB
 		}
 
 		public void Clear(){
-			if(Value == null){
+			if(!CheckedInLocalStorage){
 				Value = Get();
 			}
 			Value.Clear();
@@ -98,7 +98,7 @@ namespace UnityModules.DB
 		}
 
 		public bool Contains(T v){
-			if(Value == null){
+			if(!CheckedInLocalStorage){
 				Value = Get();
 			}
 			return Value.Contains(v);
