@@ -27,15 +27,6 @@ public class StartupTests
 
 public class StartCommandTests
 {
-	static int FreePort()
-	{
-		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	// The start command as README gives it, pointed at the port, looking at the screen after 2 s and 8 s.
 	static string Start(int port)
 	{
@@ -62,7 +53,7 @@ public class StartCommandTests
 	[Fact]
 	public void WithTheServerDownTheNoInternetNoticeShowsAndLoadingStillEnds()
 	{
-		string output = Start(FreePort());
+		string output = Start(Server.FreePort());
 		Assert.Contains("error = InternetConnection", output);
 		Assert.Contains("scene: splash", output);
 		Assert.Matches("NotificationMessage: .+", output);
@@ -74,7 +65,7 @@ public class StartCommandTests
 	[Fact]
 	public void ADeviceLoginErrorShowsTheServerDownNoticeAndLoadingStillEnds()
 	{
-		int port = FreePort();
+		int port = Server.FreePort();
 		var server = new System.Net.HttpListener();
 		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server.Start();

@@ -19,10 +19,7 @@ public sealed class Server : IDisposable
 	public static string Start()
 	{
 		if (process != null) return Url;
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
+		int port = FreePort();
 		// The server's build output, beside the tests' in the default layout or under --artifacts-path.
 		string dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/GameServer/bin",
 			new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0/GameServer.dll"));
@@ -41,6 +38,16 @@ public sealed class Server : IDisposable
 			catch (SocketException) { System.Threading.Thread.Sleep(100); }
 		}
 		throw new Exception("the server stand-in did not start");
+	}
+
+	/// <summary>A loopback port nothing listens on.</summary>
+	public static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
 	}
 
 	public void Dispose() { }

@@ -21,15 +21,6 @@ public class SyncTests
 		return reply;
 	}
 
-	static int FreePort()
-	{
-		var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	[Fact]
 	public void QueuedChangesSavedThenLoadedOnAFreshDeviceComeBack()
 	{
@@ -167,7 +158,7 @@ public class SyncTests
 	public void NoServerKeepsTheQueueGarbageIsNotAvailableRetryResendsAndAMalformedSaveWipesNothing()
 	{
 		Session.Boot();
-		int port = FreePort();
+		int port = Server.FreePort();
 		string answer = "<html>down for maintenance</html>";
 		var listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
