@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -216,9 +215,7 @@ public class BosphorusTests : IDisposable
 		Assert.NotNull(Game.Find("LoseRewardedAd"));
 
 		// With no ad ready nothing changes; the next ad sends one fresh enemy.
-		Advertisement.Ready = false;
-		try { Game.Send("LoseRewardedAdButton", "onClick", null); }
-		finally { Advertisement.Ready = true; }
+		Session.WithNoAdReady(() => Game.Send("LoseRewardedAdButton", "onClick", null));
 		Assert.False(GameSceneManager.GameIsPlaying);
 		Assert.Equal("LoseRewardedAdButton.onClick", Game.Send("LoseRewardedAdButton", "onClick", null));
 		Assert.True(Session.RunUntil(() => BridgesSceneManager.Instance.HasUsedRewardedAd, 2));
@@ -230,9 +227,7 @@ public class BosphorusTests : IDisposable
 		Assert.Equal(2, Enemy.Definition.UsedCount);
 
 		// A canceled ad leaves no handler on the left level.
-		Advertisement.Ready = false;
-		try { Game.Send("RewardedAdButton", "onClick", null); }
-		finally { Advertisement.Ready = true; }
+		Session.WithNoAdReady(() => Game.Send("RewardedAdButton", "onClick", null));
 		Session.Load("main");
 		Assert.False(Session.HoldsDestroyed(AdsManager.OnRewardedVideoSuccess));
 	}

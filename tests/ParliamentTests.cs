@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityModules.Core;
@@ -232,21 +231,17 @@ public class ParliamentTests : IDisposable
 		Assert.True(Level.HasUsedRewardedAd);
 		Assert.Equal(left + 29, tick());
 
-		Advertisement.Ready = false;
-		try
+		Session.WithNoAdReady(() =>
 		{
 			Click("RewardedAdButton");
 			Assert.Equal(left + 28, tick());
-		}
-		finally { Advertisement.Ready = true; }
+		});
 		// The ad after a canceled one adds its time once.
 		Click("RewardedAdButton");
 		Assert.Equal(left + 57, tick());
 
 		// A canceled ad leaves no handler on the left level.
-		Advertisement.Ready = false;
-		try { Click("RewardedAdButton"); }
-		finally { Advertisement.Ready = true; }
+		Session.WithNoAdReady(() => Click("RewardedAdButton"));
 		Session.Load("main");
 		Assert.False(Session.HoldsDestroyed(AdsManager.OnRewardedVideoSuccess));
 	}

@@ -103,6 +103,14 @@ public static class Session
 	public static bool HoldsDestroyed(Delegate handlers) =>
 		handlers != null && Array.Exists(handlers.GetInvocationList(), h => h.Target is UnityEngine.Object o && o == null);
 
+	/// <summary>Runs the action while no rewarded ad is ready.</summary>
+	public static void WithNoAdReady(Action action)
+	{
+		UnityEngine.Advertisements.Advertisement.Ready = false;
+		try { action(); }
+		finally { UnityEngine.Advertisements.Advertisement.Ready = true; }
+	}
+
 	public static void Run(float seconds, float step = 0.05f)
 	{
 		for (float t = 0; t < seconds; t += step)
