@@ -84,9 +84,7 @@ public class AdsManager : MonoBehaviour {
 		Debug.Log ("CreateAdmobInterstitial");
 
 		// The Android unit is used on every platform.
-		string adUnitId = AdMob_AndroidAdUnit;
-
-		interstitial = new InterstitialAd (adUnitId);
+		interstitial = new InterstitialAd (AdMob_AndroidAdUnit);
 	}
 
 	public static void RequestAdMobInterstitialIfNeeded () {

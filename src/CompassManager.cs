@@ -56,12 +56,10 @@ public class CompassManager : MonoBehaviour
 
     CompassUI GenerateCompass()
     {
-        var _Model = Instantiate<CompassUI>(Model, transform);
-
-        var _Compass = _Model.GetComponent<CompassUI>();
+        var _Compass = Instantiate<CompassUI>(Model, transform);
 
         // Clones start inactive so GetCompass sees them as free.
-        _Model.gameObject.SetActive(false);
+        _Compass.gameObject.SetActive(false);
         return _Compass;
     }
 }

@@ -67,9 +67,7 @@ public class CompassUI : MonoBehaviour
         x = Mathf.Clamp(x, MinLeft, MaxLeft);
         y = Mathf.Clamp(y, MinTop, MaxTop);
 
-        Vector3 _ViewportPos = new Vector3(x, y, 0);
-
-        return _ViewportPos;
+        return new Vector3(x, y, 0);
     }
 
     void MoveCompass()

@@ -281,10 +281,7 @@ public class VehiclesToolsManager : MonoBehaviour {
 
 	public VehicleTool GetVehicleToolFromPool(VehicleToolDefinition Definition)
 	{
-		string vehcileName = Definition.Name;
-		VehicleTool vehcile = GetVehicleToolFromPool_private(vehcileName);
-
-		return vehcile;
+		return GetVehicleToolFromPool_private(Definition.Name);
 	}
 
     
