@@ -35,10 +35,10 @@ public class BreakingNewsPanel : MonoBehaviour
             }
         }
     }
-    public void Init(BreakingNewsMessage lastBreakingNewsMessage)
+    public void Init(BreakingNewsMessage Message)
     {
-        ShownMessage = lastBreakingNewsMessage;
-        Sprite img = lastBreakingNewsMessage.GetSprite();
+        ShownMessage = Message;
+        Sprite img = Message.GetSprite();
         if (img != null)
         {
             Image.sprite = img;
@@ -58,13 +58,13 @@ public class BreakingNewsPanel : MonoBehaviour
             }
         }
         // Assumes the message's channel is loaded, since Channel returns null otherwise.
-        ChannelSprite = lastBreakingNewsMessage.Channel.GetSprite();
+        ChannelSprite = Message.Channel.GetSprite();
 
 
         ChannelLogoImage.sprite = ChannelSprite;
         ChannelLogoImage.color = Color.white;
         // Wrapped at 30 characters, narrower than the 35 used by box dialogs.
-        Text.text = GameManager.Localize(GameManager.SplitIntoLinesIfNeeded( lastBreakingNewsMessage.Text, 30));
+        Text.text = GameManager.Localize(GameManager.SplitIntoLinesIfNeeded( Message.Text, 30));
 
         if (!hasNext())
         {

@@ -41,8 +41,8 @@ public class SceneLoader : MonoBehaviour
     }
     IEnumerator LoadSceneAsyncCoroutine(string Name)
     {
-        AsyncOperation a = SceneManager.LoadSceneAsync(Name);
-        while (!a.isDone)
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(Name);
+        while (!asyncLoad.isDone)
         {
             yield return null;
         }
