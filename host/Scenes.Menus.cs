@@ -11,11 +11,8 @@ public static partial class Scenes
 		settings.GameVersionText = Label("GameVersion", screen);
 		settings.SettingsWordText = Label("SettingsWord", screen, "settings");
 		settings.LanguageWordText = Label("LanguageWord", screen, "language");
-		// The volumes go up to 2.
 		settings.SoundValueSlider = Ui<Slider>("SoundSlider", screen);
-		settings.SoundValueSlider.maxValue = 2;
 		settings.MusicValueSlider = Ui<Slider>("MusicSlider", screen);
-		settings.MusicValueSlider.maxValue = 2;
 		settings.NotificationsToggle = Ui<Toggle>("NotificationsToggle", screen);
 		settings.TutorialsToggle = Ui<Toggle>("TutorialsToggle", screen);
 		foreach (string lang in new[] { "en", "tr", "ar" })
