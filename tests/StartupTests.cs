@@ -66,23 +66,7 @@ public class StartCommandTests
 	public void ADeviceLoginErrorShowsTheServerDownNoticeAndLoadingStillEnds()
 	{
 		int port = Server.FreePort();
-		var server = new System.Net.HttpListener();
-		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		server.Start();
-		System.Threading.Tasks.Task.Run(() =>
-		{
-			while (server.IsListening)
-			{
-				try
-				{
-					var call = server.GetContext();
-					string reply = call.Request.Url.AbsolutePath.EndsWith("global/settings.php") ? "{\"isError\":false,\"StringValues\":[]}" : "";
-					call.Response.Close(System.Text.Encoding.UTF8.GetBytes(reply), false);
-				}
-				catch (System.Net.HttpListenerException) { }
-				catch (System.ObjectDisposedException) { }
-			}
-		});
+		var server = Server.Answering(port, path => path.EndsWith("global/settings.php") ? "{\"isError\":false,\"StringValues\":[]}" : "");
 		try
 		{
 			string output = Start(port);

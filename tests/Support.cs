@@ -50,6 +50,26 @@ public sealed class Server : IDisposable
 		return port;
 	}
 
+	/// <summary>A loopback HTTP server on the port that answers each call with reply(path), until it is closed.</summary>
+	public static HttpListener Answering(int port, Func<string, string> reply)
+	{
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext call;
+				try { call = listener.GetContext(); }
+				catch (HttpListenerException) { return; }
+				catch (ObjectDisposedException) { return; }
+				call.Response.Close(System.Text.Encoding.UTF8.GetBytes(reply(call.Request.Url.AbsolutePath)), false);
+			}
+		});
+		return listener;
+	}
+
 	public void Dispose() { }
 }
 

@@ -3,8 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using UnityModules;
 using UnityModules.DB;
 using UnityModules.Services;
@@ -160,8 +158,7 @@ public class SyncTests
 		Session.Boot();
 		int port = Server.FreePort();
 		string answer = "<html>down for maintenance</html>";
-		var listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		HttpListener listener = null;
 		string baseUrl = API.BaseURL;
 		API.BaseURL = "http://127.0.0.1:" + port + "/api/";
 		var stars = new IntStorageItem("parliament_level_stars");
@@ -191,18 +188,7 @@ public class SyncTests
 			Assert.True(Session.RunUntil(() => replies.Count == 1, 10));
 			Assert.Equal(Error.InternetConnection, replies[0].Error);
 
-			listener.Start();
-			Task.Run(() =>
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext c;
-					try { c = listener.GetContext(); } catch (HttpListenerException) { return; }
-					byte[] body = Encoding.UTF8.GetBytes(answer);
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			});
+			listener = Server.Answering(port, path => answer);
 			// Retry sends the failed call again, to the address it first went to.
 			API.BaseURL = baseUrl;
 			API.Retry();
@@ -235,7 +221,7 @@ public class SyncTests
 			Synchronizer.OnSaveError -= saveFailed;
 			API.BaseURL = baseUrl;
 			API.LastErrorMethod = null;
-			listener.Close();
+			listener?.Close();
 		}
 	}
 
